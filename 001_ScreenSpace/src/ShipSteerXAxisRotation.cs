@@ -1,0 +1,30 @@
+using UnityEngine;
+
+[System.Serializable]
+public class ShipSteerXAxisRotation : MonoBehaviour
+{
+    public NXBooleanPair    m_input;
+    public bool             m_flipSteerDirection    = false;
+    public Vector3          m_localRotationAxis     = new Vector3(1, 1, 0);
+
+    public float            m_rotationSpeed         = 60;
+    public float            m_rotationLimitInDegrees= 25;
+    public float            m_rotationDamping       = 0.0001f;
+    private float           m_currentRotation;
+
+    void Start()
+    {
+        if (m_input == null)
+            NXHelpers.Msg("Error", "Script WingSteer: no NXBooleanPair script it set");
+    }
+    void FixedUpdate()
+    {
+        Rigidbody xform = GetComponent<Rigidbody>();
+        // The rotator receives the body's current rotation, and its result replaces that rotation
+        // outright.
+        xform.rotation  = ObjectRotatorWithDamping.Rotate( m_input, xform.rotation, m_flipSteerDirection,
+                                                           m_localRotationAxis,
+                                                           m_rotationSpeed, m_rotationLimitInDegrees, m_rotationDamping,
+                                                           ref m_currentRotation);
+    }
+}

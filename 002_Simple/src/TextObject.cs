@@ -1,0 +1,33 @@
+using UnityEngine;
+
+namespace Simple
+{
+    /// <summary>
+    /// Display text paired with a colour. The colour is fixed at construction, and white is the
+    /// default.
+    /// </summary>
+    public class TextObject
+    {
+        private Color m_color;
+        private string m_text;
+        public TextObject(string txt) {
+            m_color = Color.white;
+            m_text = txt;
+        }
+        public TextObject(string txt, Color clr) {
+            m_color = clr;
+            m_text = txt;
+        }
+        public Color color {
+            get
+            {
+                return m_color;
+            }
+        }
+        public string text { 
+            get {
+                return m_text;
+            }
+        }
+    }
+}
