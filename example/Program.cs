@@ -65,7 +65,9 @@ static class Program
 			float x, y;
 			if (xy.Length != 2 || !float.TryParse(xy[0], out x) || !float.TryParse(xy[1], out y))
 				return false;
-			Host.Tap(x, y);
+			Host.TouchDown(x, y);
+			frames(1);
+			Host.TouchUp(x, y);
 			frames(1);
 			return true;
 		case "type":

@@ -196,7 +196,7 @@ static class Scenes
 		dialog.m_backgroundBlackenTexture = texture("blacken", 8, 8);
 		dialog.m_dialogButton1NormPosX = 0.1f;
 		dialog.m_dialogButton2NormPosX = 0.5f;
-		dialog.m_dialogButtonNormYPos = 1.0f;
+		dialog.m_dialogButtonNormYPos = 1.8f;
 		dialog.m_dialogButtonWidth = 0.15f;
 		dialog.m_dialogButtonHeight = 0.1f;
 		dialogObject.SetActive(false);
@@ -317,15 +317,15 @@ static class Scenes
 
 		buildTraffic();
 
-		// Enemies aimed at the ship.
-		GameObject rayShooter = lightFlares(make("enemyRayShooter", new Vector3(0, 0, 30), null), 2);
+		// Enemies aimed at the ship, coming from the distance.
+		GameObject rayShooter = lightFlares(make("enemyRayShooter", new Vector3(0, 0, 300), null), 2);
 		audio(rayShooter, "laser");
 		EnemyRayShooter rays = rayShooter.AddComponent<EnemyRayShooter>();
 		rays.m_playerShip = ship;
 		rays.m_offset = new Vector3(0, 0, -6.7f);
-		make("enemyRayShooterRotating", new Vector3(-5, 0, 30), null).AddComponent<EnemyRayShooterRotating>().m_playerShip = ship;
-		make("enemyRotatingDiagonal", new Vector3(5, 0, 30), null).AddComponent<EnemyRotatingDiagonal>().m_playerShip = ship;
-		GameObject missileShooter = lightFlares(make("enemyMissileShooter", new Vector3(0, 0, 70), null), 2);
+		make("enemyRayShooterRotating", new Vector3(-5, 0, 320), null).AddComponent<EnemyRayShooterRotating>().m_playerShip = ship;
+		make("enemyRotatingDiagonal", new Vector3(5, 0, 340), null).AddComponent<EnemyRotatingDiagonal>().m_playerShip = ship;
+		GameObject missileShooter = lightFlares(make("enemyMissileShooter", new Vector3(0, 0, 360), null), 2);
 		audio(missileShooter, "rocket fire");
 		missileShooter.AddComponent<EnemyMissileShooter>().m_playerShip = ship;
 
@@ -343,18 +343,19 @@ static class Scenes
 		make("devTexture", Vector3.zero, null).AddComponent<DevTexture>().m_texture = texture("dev", 16, 16);
 	}
 
-	/// <summary>Three lanes coming at the ship from z 200.</summary>
+	/// <summary>Three narrow lanes coming at the ship from z 120: a vehicle on any of them hits a
+	/// ship that stays in the middle.</summary>
 	static void buildTraffic()
 	{
 		GameObject vehicles = (GameObject)Resources.Load("Prefabs/traffic/vehicles");
 		GameObject trafficObject = make("traffic", Vector3.zero, null);
 		TrafficSpawner spawner = trafficObject.AddComponent<TrafficSpawner>();
-		float[] laneX = { -8, 0, 8 };
+		float[] laneX = { -2.5f, 0, 2.5f };
 		spawner.m_lanePresets = new TrafficSpawner.LaneEditorInfo[laneX.Length];
 		for (int i = 0; i < laneX.Length; i++)
 		{
 			TrafficSpawner.LaneEditorInfo lane = new TrafficSpawner.LaneEditorInfo();
-			lane.laneVehicleSpawnLocationDummy = make("laneSpawn" + i, new Vector3(laneX[i], 0, 200), trafficObject);
+			lane.laneVehicleSpawnLocationDummy = make("laneSpawn" + i, new Vector3(laneX[i], 0, 120), trafficObject);
 			lane.laneVehicleDestroyLocationDummy = make("laneEnd" + i, new Vector3(laneX[i], 0, -20), trafficObject);
 			lane.rotateTrafficMeshBy180 = true;
 			spawner.m_lanePresets[i] = lane;

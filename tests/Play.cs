@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 static class Play
 {
-	public const string Race = "frames 5\ntap 358 145\nframes 3\n";
+	public const string Race = "frames 5\ntap 358 145\nframes 4\n";
 
 	public static string Run(string input, string dataDir = null, string facebook = null, string twitter = null)
 	{
@@ -39,11 +39,20 @@ static class Play
 		return Path.Combine(Path.GetTempPath(), "screenspace-test-" + Guid.NewGuid().ToString("N"));
 	}
 
-	/// <summary>The printed lines after the last "> screen" (or other command) echo.</summary>
+	/// <summary>What was printed from the last echo of this command on.</summary>
 	public static string After(string output, string command)
 	{
 		int at = output.LastIndexOf("> " + command + "\n", StringComparison.Ordinal);
 		Assert.True(at >= 0, "no '" + command + "' in the output");
 		return output.Substring(at);
+	}
+
+	/// <summary>The draw list that the n-th "screen" printed (from 0).</summary>
+	public static string Screen(string output, int n)
+	{
+		string[] parts = output.Split("> screen\n");
+		Assert.True(parts.Length > n + 1, "fewer than " + (n + 1) + " screens");
+		int end = parts[n + 1].IndexOf("\n> ", StringComparison.Ordinal);
+		return end < 0 ? parts[n + 1] : parts[n + 1].Substring(0, end);
 	}
 }

@@ -114,8 +114,8 @@ public class EnemyMissileShooter : MonoBehaviour
 			NXMsg.Show("EnemyRayShooter.cs: set inspector 'player ship' var");
 		}
 		
-		// Every direct child becomes a blinking light. No light is ever enabled here, so they all
-		// stay scaled to zero.
+		// Every direct child becomes a blinking light: off while roaming, on while closing in on
+		// the player and firing.
 		getBlinkingGameObjects();
 		
 		
@@ -214,6 +214,10 @@ public class EnemyMissileShooter : MonoBehaviour
 	
 	private void updateStateRandomMove()
 	{
+		foreach(BlinkingLight light in m_blinkingLights)
+		{
+			light.SetEnabled(false);
+		}
 		Vector2 diff = m_randomMoveStateData.m_posToWhichMove - new Vector2(this.transform.position.x, this.transform.position.z);
 		// A new roaming target is picked every second, or when the current one is within about
 		// 0.32 units.
@@ -245,6 +249,10 @@ public class EnemyMissileShooter : MonoBehaviour
 	
 	private void updateStateMoveToPlayer()
 	{
+		foreach(BlinkingLight light in m_blinkingLights)
+		{
+			light.SetEnabled(true);
+		}
 		float moveToPlayerZAxisMovement = m_zAxisMoveToPlayerPos;
 		// The approach point is 70 units along +Z from the player's XZ position.
 		Vector2 target = NXMath.XZ(m_playerShip.transform.position) + new Vector2(0f, moveToPlayerZAxisMovement);
@@ -268,6 +276,10 @@ public class EnemyMissileShooter : MonoBehaviour
 	
 	private void updateStateShoot()
 	{		
+		foreach(BlinkingLight light in m_blinkingLights)
+		{
+			light.SetEnabled(true);
+		}
 		// Only StartShooting starts the coroutine. FireMissiles switches to Shooting at once, so
 		// one volley can't start twice.
 		if(m_state == State.StartShooting) 

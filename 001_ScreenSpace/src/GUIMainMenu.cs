@@ -187,10 +187,10 @@ public class GUIMainMenu : NXButtonCallback
 		
 		if(m_doQuit && isAllowToDetectKeysAndButtons)
 		{
-			// rateMessageCounter climbs to at most 1 here, so this code alone never reaches 2; the
-			// rating dialog shows only if the saved value is already 2. Setting it to 4 afterwards
-			// keeps the dialog from showing again.
-			if(MyGlobalSettings.m_saveGame.rateMessageCounter < 1)
+			// rateMessageCounter climbs to 2: the first quit counts, the next one (in a later run,
+			// as the counter is saved) shows the rating dialog. Setting it to 4 afterwards keeps the
+			// dialog from showing again.
+			if(MyGlobalSettings.m_saveGame.rateMessageCounter < 2)
 			{
 				MyGlobalSettings.m_saveGame.rateMessageCounter += 1;
 			}

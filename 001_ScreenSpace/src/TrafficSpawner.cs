@@ -472,10 +472,9 @@ public class TrafficSpawner : MonoBehaviour
         // move all vehicles & destroy all vehicles that are too far away
        
         int trafficItemIndexToDestroy                       = -1;
-        // This is squared length. The test below adds the squared overshoot to it, which differs
-        // from squaring the summed distance: for a lane of 100 and an overshoot of 40, the limit
-        // is 10000 + 1600, about 107.7 units, not 140.
-        float laneLength                                    = (lane.laneInfo.laneVehicleSpawnLocationDummy.transform.position - lane.laneInfo.laneVehicleDestroyLocationDummy.transform.position).sqrMagnitude;
+        // A vehicle is recycled once it is further from the spawn point than the lane's length plus
+        // the overshoot: for a lane of 100 and an overshoot of 40, 140 units.
+        float laneLength                                    = (lane.laneInfo.laneVehicleSpawnLocationDummy.transform.position - lane.laneInfo.laneVehicleDestroyLocationDummy.transform.position).magnitude;
         for (int j = 0; j < lane.traffic.Count; ++j)
         {
             // Movement is per physics step and does not scale by delta time, so the speed depends
@@ -484,7 +483,7 @@ public class TrafficSpawner : MonoBehaviour
             float distFromSpawnPosition                     = (lane.laneInfo.laneVehicleSpawnLocationDummy.transform.position - lane.traffic[j].gameObject.transform.position).sqrMagnitude;
             // Only the last vehicle past the limit is marked, so at most one vehicle is removed
             // per lane per step.
-            if (laneLength + parameters.m_howManyUnitOverTheLaneToDestroyVehicleSquared < distFromSpawnPosition)
+            if ((laneLength + parameters.m_howManyUnitOverTheLaneToDestroyVehicle) * (laneLength + parameters.m_howManyUnitOverTheLaneToDestroyVehicle) < distFromSpawnPosition)
                 trafficItemIndexToDestroy = j;  // do not remove it, just mark it for removal (causes drop of a frame otherwise)
         }
 

@@ -51,10 +51,9 @@ public class CameraShake : MonoBehaviour
 		float lerpFactorT = m_timeFromLastPointGeneration / period;
 		Vector3 newOffset = Vector3.Lerp (m_offsetSecond, m_offsetFirst, lerpFactorT);
 
-		// Compares sqrMagnitude to 10 but clamps the length to 10, so offsets with length between
-		// about 3.16 and 10 get scaled up to 10.
+		// An offset longer than 10 is shortened to 10.
 		float maxMagn = 10.0f;
-		if (newOffset.sqrMagnitude > maxMagn)
+		if (newOffset.sqrMagnitude > maxMagn * maxMagn)
 			newOffset = newOffset.normalized * maxMagn;
 
 		// Added on top of the position already set this frame, so it must run after the follow

@@ -39,7 +39,7 @@ namespace Simple
                 {                    
                     int secondQuote = args.Substring(1, args.Length - 1).IndexOf("\"");
                     firstString = args.Substring(1, secondQuote);
-                    args = args.Substring(secondQuote + 1, args.Length - (secondQuote + 1));
+                    args = args.Substring(secondQuote + 2, args.Length - (secondQuote + 2));
                 }                
                 // Splitting on single spaces keeps empty tokens. For "a  b", the next node gets "
                 // b", and its empty first token becomes a NOTYPE node.

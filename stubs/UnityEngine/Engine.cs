@@ -508,7 +508,14 @@ namespace UnityEngine
 			stepCoroutines(false);
 			sendAll("LateUpdate");
 			GUI.BeginFrame();
-			sendAll("OnGUI");
+			foreach (MonoBehaviour b in running<MonoBehaviour>())
+			{
+				if (b.m_destroyed || !b.enabled || !b.gameObject.activeInHierarchy)
+					continue;
+				GUI.BeginScript();
+				Send(b, "OnGUI");
+				GUI.EndScript();
+			}
 			GUI.EndFrame();
 			stepCoroutines(true);
 			ProcessDestroys();

@@ -71,6 +71,8 @@ namespace UnityEngine
 	{
 		internal static List<string> s_drawList = new List<string>();
 		internal static List<string> s_lastFrame = new List<string>();
+		static List<string> s_script = new List<string>();
+		static List<(int, List<string>)> s_scripts = new List<(int, List<string>)>();
 		static Vector2 s_groupOffset;
 		static Stack<Vector2> s_groups = new Stack<Vector2>();
 		static string s_nextControlName;
@@ -84,13 +86,25 @@ namespace UnityEngine
 		internal static void BeginFrame()
 		{
 			s_drawList = new List<string>();
+			s_scripts.Clear();
+		}
+
+		internal static void BeginScript()
+		{
+			s_script = new List<string>();
+			depth = 0;
 			s_groupOffset = Vector2.zero;
 			s_groups.Clear();
 		}
 
-		/// <summary>Enabled GUITexts and GUITextures count as drawn, after OnGUI.</summary>
+		/// <summary>What a script drew is kept with the depth it left; a lower depth is drawn later,
+		/// on top.</summary>
+		internal static void EndScript() { s_scripts.Add((depth, s_script)); }
+
+		/// <summary>GUITexts and GUITextures are drawn under every script's GUI.</summary>
 		internal static void EndFrame()
 		{
+			s_script = s_drawList;
 			foreach (GUITexture t in Object.FindObjectsOfType<GUITexture>())
 				if (t.enabled)
 				{
@@ -103,12 +117,19 @@ namespace UnityEngine
 					Vector3 p = t.transform.position;
 					Record("guitext", new Rect(p.x * Screen.width, Screen.height - p.y * Screen.height, 0, 0), "\"" + t.text + "\"");
 				}
+			int order = 0;
+			List<(int, int, List<string>)> sorted = new List<(int, int, List<string>)>();
+			foreach ((int scriptDepth, List<string> drawn) in s_scripts)
+				sorted.Add((-scriptDepth, order++, drawn));
+			sorted.Sort((a, b) => a.Item1 != b.Item1 ? a.Item1.CompareTo(b.Item1) : a.Item2.CompareTo(b.Item2));
+			foreach ((int d, int o, List<string> drawn) in sorted)
+				s_drawList.AddRange(drawn);
 			s_lastFrame = s_drawList;
 		}
 
 		internal static void Record(string kind, Rect rect, string what)
 		{
-			s_drawList.Add(kind + " " + rect + " " + what);
+			s_script.Add(kind + " " + rect + " " + what);
 		}
 
 		static Rect place(Rect r) { return new Rect(r.x + s_groupOffset.x, r.y + s_groupOffset.y, r.width, r.height); }

@@ -70,15 +70,21 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.s_pressed.Add(key); }
 		public static void Type(string text) { Input.s_typed += text; }
 
-		/// <summary>A touch and a click that end this frame at a GUI point (from the top left).</summary>
-		public static void Tap(float x, float y)
+		/// <summary>A finger and the mouse button go down this frame at a GUI point (from the top left).</summary>
+		public static void TouchDown(float x, float y) { touch(x, y, TouchPhase.Began); }
+
+		/// <summary>The finger lifts and the click ends this frame at a GUI point.</summary>
+		public static void TouchUp(float x, float y) { touch(x, y, TouchPhase.Ended); }
+
+		static void touch(float x, float y, TouchPhase phase)
 		{
-			Touch touch = new Touch();
-			touch.position = new Vector2(x, Screen.height - y);
-			touch.phase = TouchPhase.Ended;
-			Input.s_touches.Add(touch);
+			Touch t = new Touch();
+			t.position = new Vector2(x, Screen.height - y);
+			t.phase = phase;
+			Input.s_touches.Add(t);
 			Input.s_mousePosition = new Vector3(x, Screen.height - y, 0);
-			Input.s_mouseUp = true;
+			Input.s_mouseHeld = phase == TouchPhase.Began;
+			Input.s_mouseUp = phase == TouchPhase.Ended;
 		}
 
 		/// <summary>The last frame's draw calls, in order.</summary>

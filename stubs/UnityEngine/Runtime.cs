@@ -159,12 +159,13 @@ namespace UnityEngine
 		internal static List<Touch> s_touches = new List<Touch>();
 		internal static Vector3 s_mousePosition;
 		internal static bool s_mouseUp;
+		internal static bool s_mouseHeld;
 		internal static string s_typed = string.Empty;
 
 		public static bool GetKey(string name) { return s_held.Contains(name); }
 		public static bool GetKeyDown(KeyCode key) { return s_pressed.Contains(key); }
 		public static bool GetMouseButtonUp(int button) { return button == 0 && s_mouseUp; }
-		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButton(int button) { return button == 0 && s_mouseHeld; }
 		public static Vector3 mousePosition { get { return s_mousePosition; } }
 		public static int touchCount { get { return s_touches.Count; } }
 		public static Touch[] touches { get { return s_touches.ToArray(); } }
@@ -175,6 +176,7 @@ namespace UnityEngine
 			s_pressed.Clear();
 			s_touches.Clear();
 			s_mouseUp = false;
+			s_mouseHeld = false;
 			s_typed = string.Empty;
 		}
 	}
