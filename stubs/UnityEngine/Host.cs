@@ -58,9 +58,10 @@ namespace UnityEngine
 			Screen.s_height = height;
 		}
 
-		/// <summary>Sets the folder and forgets what PlayerPrefs had read.</summary>
+		/// <summary>Sets the folder, made if missing, and forgets what PlayerPrefs had read.</summary>
 		public static void SetPersistentDataPath(string path)
 		{
+			Directory.CreateDirectory(path);
 			Application.s_persistentDataPath = path;
 			PlayerPrefs.Forget();
 		}
