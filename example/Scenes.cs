@@ -278,6 +278,13 @@ static class Scenes
 		controller.m_userInput = input;
 		controller.m_wings = wings;
 
+		// The track, laid before the skin is applied to it.
+		make("track", new Vector3(0, -1, 0), null).AddComponent<Trackgen>();
+		make("trackSphere", new Vector3(0, -60, 100), null).AddComponent<SphereTrackScript>();
+		GameObject surface = make("trackSurface", new Vector3(0, -1, 0), null);
+		renderer(surface, material("trackSurface", texture("trackSurface", 64, 64)));
+		surface.AddComponent<ScrollingTexture>();
+
 		// The camera follows the ship, shakes and applies the skin.
 		GameObject camera = make("Main Camera", new Vector3(0, 4.5f, -15), null);
 		camera.tag = "MainCamera";
@@ -307,13 +314,6 @@ static class Scenes
 			skins.m_skins[i] = new SkinSwapper.SkinGameObjects();
 			skins.m_skins[i].m_gameObjectsToActivate = new GameObject[] { make("skin" + i + "Decor", new Vector3(0, -5, 50), null) };
 		}
-
-		// The track.
-		make("track", new Vector3(0, -1, 0), null).AddComponent<Trackgen>();
-		make("trackSphere", new Vector3(0, -60, 100), null).AddComponent<SphereTrackScript>();
-		GameObject surface = make("trackSurface", new Vector3(0, -1, 0), null);
-		renderer(surface, material("trackSurface", texture("trackSurface", 64, 64)));
-		surface.AddComponent<ScrollingTexture>();
 
 		buildTraffic();
 

@@ -8,15 +8,12 @@ namespace GoogleMobileAds.Api
 {
 	public enum AdPosition
 	{
-		Top,
 		Bottom
 	}
 
 	public enum Gender
 	{
-		Unknown,
-		Male,
-		Female
+		Male
 	}
 
 	public class AdSize
@@ -35,23 +32,30 @@ namespace GoogleMobileAds.Api
 		public string Message { get; set; }
 	}
 
+	/// <summary>The targeting a request carries; the log line of a load tells it.</summary>
 	public class AdRequest
 	{
-		internal List<string> m_keywords = new List<string>();
+		List<string> m_keywords = new List<string>();
+		List<string> m_extras = new List<string>();
+		Gender m_gender;
+		DateTime m_birthday;
+		bool m_childDirected;
+
+		public override string ToString()
+		{
+			return "keywords: " + string.Join(",", m_keywords) + ", gender: " + m_gender + ", birthday: " + m_birthday.ToString("yyyy-MM-dd") +
+			       ", child-directed: " + m_childDirected + ", extras: " + string.Join(",", m_extras);
+		}
 
 		public class Builder
 		{
 			AdRequest m_request = new AdRequest();
-			Gender m_gender;
-			DateTime m_birthday;
-			bool m_childDirected;
-			Dictionary<string, string> m_extras = new Dictionary<string, string>();
 
 			public Builder AddKeyword(string keyword) { m_request.m_keywords.Add(keyword); return this; }
-			public Builder SetGender(Gender gender) { m_gender = gender; return this; }
-			public Builder SetBirthday(DateTime birthday) { m_birthday = birthday; return this; }
-			public Builder TagForChildDirectedTreatment(bool tag) { m_childDirected = tag; return this; }
-			public Builder AddExtra(string key, string value) { m_extras[key] = value; return this; }
+			public Builder SetGender(Gender gender) { m_request.m_gender = gender; return this; }
+			public Builder SetBirthday(DateTime birthday) { m_request.m_birthday = birthday; return this; }
+			public Builder TagForChildDirectedTreatment(bool tag) { m_request.m_childDirected = tag; return this; }
+			public Builder AddExtra(string key, string value) { m_request.m_extras.Add(key + "=" + value); return this; }
 			public AdRequest Build() { return m_request; }
 		}
 	}
@@ -71,7 +75,7 @@ namespace GoogleMobileAds.Api
 
 		public void LoadAd(AdRequest request)
 		{
-			Debug.Log("ad: " + m_kind + " " + m_adUnitId + " requested, keywords: " + string.Join(",", request.m_keywords));
+			Debug.Log("ad: " + m_kind + " " + m_adUnitId + " requested, " + request);
 			StandInCallbacks.Later(delegate
 			{
 				if (AdLoaded != null)

@@ -102,12 +102,10 @@ namespace UnityEngine
 
 		public bool HasProperty(string property) { return m_values.ContainsKey(property) || m_values.ContainsKey(property + "#offset"); }
 		public void SetFloat(string property, float value) { m_values[property] = value; }
-		public float GetFloat(string property) { object v; return m_values.TryGetValue(property, out v) ? (float)v : 0; }
 		public void SetVector(string property, Vector4 value) { m_values[property] = value; }
 		public void SetTexture(string property, Texture value) { m_values[property] = value; }
 		public Texture GetTexture(string property) { object v; return m_values.TryGetValue(property, out v) ? v as Texture : null; }
 		public void SetTextureOffset(string property, Vector2 offset) { m_values[property + "#offset"] = offset; }
-		public Vector2 GetTextureOffset(string property) { object v; return m_values.TryGetValue(property + "#offset", out v) ? (Vector2)v : Vector2.zero; }
 	}
 
 	public class Renderer : Component
@@ -317,9 +315,7 @@ namespace UnityEngine
 
 	public enum RPCMode
 	{
-		Server,
-		Others,
-		All
+		Others
 	}
 
 	/// <summary>Remote calls are logged; there are no sockets and no peers.</summary>

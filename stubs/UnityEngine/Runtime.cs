@@ -123,16 +123,12 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None,
 		Tab,
 		Return,
 		Escape,
-		Space,
 		BackQuote,
 		UpArrow,
 		DownArrow,
-		RightArrow,
-		LeftArrow,
 		Menu
 	}
 
@@ -141,8 +137,7 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	public struct Touch
