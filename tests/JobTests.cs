@@ -80,12 +80,17 @@ public class JobTests
 	[Fact]
 	public void LeftSteersTheShipAndTheCameraFollows()
 	{
-		string output = Play.Run(Play.Race + "hold left\nframes 10\nrelease left\nobjects\n");
-		string objects = Play.After(output, "objects");
+		string output = Play.Run(Play.Race + "hold left\nframes 10\nrelease left\nobjects\nframes 30\nobjects\n");
+		string objects = Play.After(output, "release left").Split("> frames 30")[0];
 		float x = shipX(objects);
 		Assert.True(x < -5, "ship at " + x);
-		Assert.Contains("\n  Main Camera (" + x.ToString("F2") + ", 4.50, -15.", objects);
+		// The shake starts after its first half-second period.
+		Assert.Contains("\n  Main Camera (" + x.ToString("F2") + ", 4.50, -15.00)", objects);
 		Assert.Contains("\n  ship/wingLeft (" + (x - 1.5f).ToString("F2"), objects);
+		objects = Play.After(output, "objects");
+		Match camera = Regex.Match(objects, @"\n  Main Camera \(([-\d.]+), ([-\d.]+), ([-\d.]+)\)");
+		float shake = System.Math.Abs(float.Parse(camera.Groups[1].Value) - shipX(objects)) + System.Math.Abs(float.Parse(camera.Groups[2].Value) - 4.5f) + System.Math.Abs(float.Parse(camera.Groups[3].Value) + 15);
+		Assert.InRange(shake, 0.005f, 1.0f);
 	}
 
 	[Fact]

@@ -598,9 +598,11 @@ namespace UnityEngine
 			foreach ((Collider a, Collider b) in entered)
 			{
 				foreach (Behaviour behaviour in behaviours(a.gameObject))
-					Send(behaviour, "OnTriggerEnter", b);
+					if (behaviour.enabled)
+						Send(behaviour, "OnTriggerEnter", b);
 				foreach (Behaviour behaviour in behaviours(b.gameObject))
-					Send(behaviour, "OnTriggerEnter", a);
+					if (behaviour.enabled)
+						Send(behaviour, "OnTriggerEnter", a);
 			}
 		}
 	}
