@@ -121,8 +121,10 @@ public class JobTests
 		string output = Play.Run(Play.Race + "frames 400\nobjects\n");
 		Assert.Contains("audio: one shot 'rocket fire' on enemyMissileShooter", output);
 		Assert.Contains("audio: play 'laser' on enemyRayShooter", output);
+		// They start 300 to 360 ahead of the ship and close in on it.
 		string objects = Play.After(output, "objects");
-		Assert.Matches(@"\n  enemyRotatingDiagonal \([-\d.]+, 0.00, ([-\d]{1,3})\.", objects);
+		foreach (string enemy in new[] { "enemyRayShooter", "enemyRayShooterRotating", "enemyRotatingDiagonal", "enemyMissileShooter" })
+			Assert.InRange(float.Parse(Regex.Match(objects, @"\n  " + enemy + @" \([-\d.]+, 0.00, ([-\d.]+)\)").Groups[1].Value), -30.0f, 260.0f);
 	}
 
 	[Fact]

@@ -95,8 +95,6 @@ namespace UnityEngine
 		/// <summary>Drops what was read, so the next read comes from the file.</summary>
 		internal static void Forget() { s_values = null; }
 
-		public static bool HasKey(string key) { return values.ContainsKey(key); }
-
 		public static float GetFloat(string key, float defaultValue)
 		{
 			string v;
