@@ -67,11 +67,14 @@ namespace GoogleMobileAds.Api
 		protected string m_adUnitId;
 
 		public event EventHandler<EventArgs> AdLoaded;
+		// Only a real ad fails, opens, closes or leaves the app; the stand-in raises AdLoaded alone.
+#pragma warning disable 67
 		public event EventHandler<AdFailedToLoadEventArgs> AdFailedToLoad;
 		public event EventHandler<EventArgs> AdOpened;
 		public event EventHandler<EventArgs> AdClosing;
 		public event EventHandler<EventArgs> AdClosed;
 		public event EventHandler<EventArgs> AdLeftApplication;
+#pragma warning restore 67
 
 		public void LoadAd(AdRequest request)
 		{
