@@ -186,11 +186,14 @@ public class JobTests
 	[Fact]
 	public void ConsoleListsSetsAndSendsVariables()
 	{
-		string output = Play.Run("frames 5\npress BackQuote\ntype m_shipHorSteerM\nframes 1\nscreen\npress Tab\ntype 3\npress Return\nframes 1\nscreen\n" +
+		string output = Play.Run("frames 5\npress BackQuote\ntype m_shipHorSteerM\nframes 1\nscreen\npress Tab\ntype 3\npress Return\ntype m_zVelocityMultiplier \"abc\npress Return\nframes 1\nscreen\n" +
 		                         "tap 70 60\ntype m_zVelocityMultiplier 2\npress Return\npress BackQuote\n" + Play.Race.Substring(9) + "hold left\nframes 10\nobjects\n");
 		Assert.Contains("label (0.0, 320.0, 120.0, 20.0) \"m_shipHorSteerM\"", Play.Screen(output, 0));
 		Assert.Contains("label (116.0, 320.0, 56.0, 20.0) \"axSpeed\"", Play.Screen(output, 0));
 		Assert.Contains("\"m_shipHorSteerMaxSpeed 3\"", Play.Screen(output, 1));
+		// A quote with no closing quote is a character of a string argument.
+		Assert.Contains("\"ERR: type mismatch between the actual variable and the inputed data", Play.Screen(output, 1));
+		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("RPC ReceiveGlobalVariable(m_shipHorSteerMaxSpeed, 3) to Others", output);
 		float x = shipX(Play.After(output, "objects"));
 		Assert.InRange(x, -0.7f, -0.4f);

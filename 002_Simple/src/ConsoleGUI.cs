@@ -211,7 +211,7 @@ namespace Simple
                     GUI.contentColor = text.color;
 
                     // Each embedded newline closes the current row and starts a new one, with -10
-                    // spacing to tighten the lines.
+                    // spacing to tighten the lines; the piece after the last newline stays on its row.
                     var toProcess = text.text.Split('\n');
                     if (toProcess.Length > 1)
                     {
@@ -220,6 +220,8 @@ namespace Simple
                             textSize.text = toProcess[i];
                             Vector2 sizeTheSizeOfThisWord = GUI.skin.label.CalcSize(textSize);
                             GUILayout.Label(toProcess[i], GUILayout.Width(sizeTheSizeOfThisWord.x));
+                            if (i == toProcess.Length - 1)
+                                break;
                             GUILayout.EndHorizontal();
                             GUILayout.Space(-10);
                             GUILayout.BeginHorizontal();

@@ -33,7 +33,8 @@ namespace Simple
 
             if (!string.Empty.Equals(args))
             {
-                bool hasQuotes = args.Substring(0, 1).Equals("\"");
+                // A quote with no closing quote after it is an ordinary character.
+                bool hasQuotes = args.Substring(0, 1).Equals("\"") && args.IndexOf("\"", 1) > 0;
                 string firstString = string.Empty;
                 if (hasQuotes)
                 {                    
