@@ -42,6 +42,13 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
+			// The last start's objects are gone: they compare equal to null from now on.
+			foreach (GameObject go in s_sceneObjects)
+			{
+				go.m_destroyed = true;
+				foreach (Component c in go.m_components)
+					c.m_destroyed = true;
+			}
 			s_sceneObjects.Clear();
 			s_scenes.Clear();
 			s_sceneOrder.Clear();
