@@ -194,8 +194,6 @@ static class Scenes
 		dialog.m_textStyle = new GUIStyle();
 		dialog.m_boxStyle = new GUIStyle();
 		dialog.m_backgroundBlackenTexture = texture("blacken", 8, 8);
-		dialog.m_dialogButton1NormPosX = 0.1f;
-		dialog.m_dialogButton2NormPosX = 0.5f;
 		dialog.m_dialogButtonNormYPos = 1.8f;
 		dialog.m_dialogButtonWidth = 0.15f;
 		dialog.m_dialogButtonHeight = 0.1f;

@@ -83,7 +83,8 @@ public class JobTests
 		string output = Play.Run(Play.Race + "hold left\nframes 10\nrelease left\nobjects\nframes 30\nobjects\n");
 		string objects = Play.After(output, "release left").Split("> frames 30")[0];
 		float x = shipX(objects);
-		Assert.True(x < -5, "ship at " + x);
+		// Nine steps of a push that eases up to its full strength and stays there.
+		Assert.InRange(x, -2.6f, -2.0f);
 		// The shake starts after its first half-second period.
 		Assert.Contains("\n  Main Camera (" + x.ToString("F2") + ", 4.50, -15.00)", objects);
 		Assert.Contains("\n  ship/wingLeft (" + (x - 1.5f).ToString("F2"), objects);

@@ -168,15 +168,20 @@ public class RuleTests
 		World.Frames(1);
 		Assert.Equal(1.8f, Globals.variables.m_zVelocityMultiplier);
 
-		// The push ramps up, is capped at the maximum for the first second, then settles where the
-		// damping takes what the steady push of 5 adds.
+		// The push ramps up to its full 5 at once, and the speed eases up to where the damping
+		// takes what that push adds, with no jump above it or drop; a lower maximum caps it.
 		Host.HoldKey("right");
-		World.Frames(3);
-		Assert.InRange(controller.rigidbody.velocity.x, 1.0f, 79.0f);
-		World.Frames(30);
-		Assert.Equal(80.0f, controller.rigidbody.velocity.x);
-		World.Frames(100);
-		Assert.InRange(controller.rigidbody.velocity.x, 24.0f, 24.6f);
+		float last = 0;
+		for (int i = 0; i < 130; i++)
+		{
+			World.Frames(1);
+			Assert.InRange(controller.rigidbody.velocity.x, last, 24.32f);
+			last = controller.rigidbody.velocity.x;
+		}
+		Assert.InRange(last, 24.2f, 24.32f);
+		Globals.variables.m_shipHorSteerMaxSpeed = 10;
+		World.Frames(1);
+		Assert.Equal(10.0f, controller.rigidbody.velocity.x);
 		Host.ReleaseKey("right");
 		World.Frames(50);
 		Assert.InRange(controller.rigidbody.velocity.x, 0.0f, 0.1f);
@@ -228,8 +233,15 @@ public class RuleTests
 		Assert.False(first.activeSelf);
 		Assert.Same(first, cache.InstantiateObject());
 		Assert.True(first.activeSelf);
+		// Reused, it is listed as active once; destroying the cache destroys what it made.
+		System.Collections.IList active = (System.Collections.IList)typeof(PrefabCache).GetField("m_activeObjects", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(cache);
+		Assert.Equal(2, active.Count);
+		cache.DestroyObject(second);
+		cache.DestroyCache();
+		World.Frames(1);
+		Assert.True(first == null && second == null);
 
-		Transform t = first.transform;
+		Transform t = new GameObject("pair").transform;
 		Assert.Same(t.GetOrAddComponent<NXBooleanPair>(), t.GetOrAddComponent<NXBooleanPair>());
 
 		Host.TouchUp(100, 50);

@@ -11,12 +11,12 @@ public class AdsMenu : MonoBehaviour
 {
     static BannerView m_bannerView = null;
     static InterstitialAd m_fullscreenAdView;
-    static bool m_showBanner;
+    static bool m_showBanner = true;
     static bool m_showFullscreen;
 
     /// <summary>
     /// The flag is stored even when the banner does not exist yet; a call made before Start only
-    /// records it and shows nothing.
+    /// records it, and Start hides the new banner if it was asked hidden.
     /// </summary>
     public static void ShowBannerAd(bool show)
     {
@@ -38,7 +38,7 @@ public class AdsMenu : MonoBehaviour
 
     /// <summary>
     /// True shows the interstitial only if it has been created; false requests a new one so it can
-    /// be shown later.
+    /// be shown later, once Start has created it.
     /// </summary>
     public static void ShowFullscreenAd(bool show)
     {
@@ -50,7 +50,7 @@ public class AdsMenu : MonoBehaviour
                 m_fullscreenAdView.Show();
             }
         }
-        else if(show == false)
+        else if(show == false && m_fullscreenAdView != null)
         {
             m_fullscreenAdView.LoadAd(createAdRequest());
         }
@@ -59,8 +59,12 @@ public class AdsMenu : MonoBehaviour
     void Start()
     {
         // Kept across scene loads so the ad objects and their handlers outlive the scene that
-        // created them.
+        // created them. A second AdsMenu replaces them, so the old ones are destroyed first.
         DontDestroyOnLoad(this);
+        if(m_bannerView != null)
+            m_bannerView.Destroy();
+        if(m_fullscreenAdView != null)
+            m_fullscreenAdView.Destroy();
 
         string adMobId = "YOUR_ADMOB_BANNER_AD_UNIT_ID";
         m_bannerView = new BannerView(adMobId, AdSize.SmartBanner, AdPosition.Bottom);
@@ -71,6 +75,8 @@ public class AdsMenu : MonoBehaviour
         m_bannerView.AdClosed += HandleAdClosed;
         m_bannerView.AdLeftApplication += HandleAdLeftApplication;
         m_bannerView.LoadAd(createAdRequest());
+        if(!m_showBanner)
+            m_bannerView.Hide();
 
         adMobId = "YOUR_ADMOB_INTERSTITIAL_AD_UNIT_ID";
         m_fullscreenAdView = new InterstitialAd(adMobId);

@@ -224,7 +224,8 @@ public class CollisionScreen : MonoBehaviour
 
 			// Recording the rate press hides the rate button in OnGUI and drops its presses from
 			// then on.
-			MyGlobalSettings.m_saveGame.wasRateButtonPressed = true;
+			if(MyGlobalSettings.m_saveGame != null)
+				MyGlobalSettings.m_saveGame.wasRateButtonPressed = true;
 		}
 		// Update timers
 		if(m_timeFromShareButtonPressed>= 0.0f)

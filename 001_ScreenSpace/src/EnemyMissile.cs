@@ -7,7 +7,7 @@ The missile gets its initial velocity from EnemyMissileShooter via PrepareToShoo
 m_objectToTarget contains the reference of the player ship, and is set by EnemyMissileShooter.
 The missile is rotated along its velocity, and its child 'missile' is spun around its own axis.
 While the crash screen is shown, the missile is deactivated. When it touches anything, m_hasCollided is set to true
-for the missile to be deleted by EnemyMissileShooter. After 2 seconds of flight the missile returns itself to its parent cache.
+for the missile to be deleted by EnemyMissileShooter. After 2 seconds of flight the missile is flagged the same way, so the shooter returns it to the cache.
 */
 [Serializable]
 public class EnemyMissile: MonoBehaviour
@@ -90,10 +90,10 @@ public class EnemyMissile: MonoBehaviour
 		
 		
 		// Missiles are returned to the cache after 2 seconds of flight, whether or not they hit
-		// anything.
+		// anything: the shooter that lists them returns them, as it does a hit.
 		if(m_timeSinceShoot>2.0f)
 		{
-			 m_parentCache.DestroyObject(gameObject);
+			 m_hasCollided = true;
 		}
 	}
 	

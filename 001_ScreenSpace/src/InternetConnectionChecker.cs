@@ -90,7 +90,8 @@ public class InternetConnectionChecker : MonoBehaviour
         {
             if(m_shorterReconnectTry == 2)
             {
-                m_timeFromLastCheck = 2.0f;
+                // The second quick recheck comes one short interval after this one.
+                m_timeFromLastCheck = 0.0f;
             }
             else if(m_shorterReconnectTry == 1)
             {

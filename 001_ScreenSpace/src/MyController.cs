@@ -58,10 +58,9 @@ public class MyController : MonoBehaviour
         }
 
         float shouldReach1AtTime = 1;
-        // The ramp grows with time times responsiveness until steeringTime passes 1, then stays at
-        // 1. With a multiplier of 120, funcResult is already 12 at 0.1 s, so the clamp only starts
-        // once a full second has passed.
-        float funcResult = inOutSteerData.steeringTime <= shouldReach1AtTime ? inOutSteerData.steeringTime * steeringFunctionTimeMultiplier : 1;
+        // The ramp grows with time times responsiveness until it reaches 1, then stays at 1. With a
+        // multiplier of 120, it reaches 1 after 1/120 s.
+        float funcResult = inOutSteerData.steeringTime * steeringFunctionTimeMultiplier <= shouldReach1AtTime ? inOutSteerData.steeringTime * steeringFunctionTimeMultiplier : 1;
         // The exponent 1.3 makes the push grow faster than linearly. With a ramp of 0.5 and a
         // result multiplier of 5, the push is about 0.406 * 5 = 2.03.
         float speed = Mathf.Pow(funcResult, 1.3f) * steeringFunctionResultMultiplier;

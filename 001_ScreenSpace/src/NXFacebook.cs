@@ -60,6 +60,11 @@ public class NXFacebook : MonoBehaviour
 			
 			Debug.Log("__  FB leaving LoginUser");
 		}
+		else
+		{
+			// Already logged in: no login is asked, so the pending like or post is done now.
+			OnAuth();
+		}
 	}
 	
 	public void LoginUserAndLike(string likeID)
@@ -468,6 +473,10 @@ public class NXFacebook : MonoBehaviour
 		
 		statusMessage = "Loadin user data..";
 		
+		// The login is over; a like or post below marks Facebook busy again until it answers.
+		Debug.Log("FB End Busy: OnAuth");
+		EndFacebookIsBusy();
+		
 		if (m_likeAfterLogin)
 		{
 			Like(m_likeIDAfterLogin);
@@ -487,8 +496,6 @@ public class NXFacebook : MonoBehaviour
 		
 		m_likeAfterLogin = false;
 		m_likeIDAfterLogin = System.String.Empty;
-		Debug.Log("FB End Busy: OnAuth");
-		EndFacebookIsBusy();
 	}
 	
 	private void OnAuthFailed(CEvent e) 

@@ -23,13 +23,14 @@ public class NXHelpers : MonoBehaviour {
 		texture.ReadPixels(new Rect(0, 0, width, height), 0, 0);
 		texture.Apply();
 		byte[] screenshot = texture.EncodeToPNG();
+		Destroy(texture);
         // fileName is appended directly with no separator, so it must start with a path separator
         // to land inside persistentDataPath.
         File.WriteAllBytes(Application.persistentDataPath + fileName, screenshot);
 	}
 
 	/// <summary>
-	/// Swaps each slot with a random slot anywhere in the array, shuffling in place; a new
+	/// Swaps each slot with a random slot at or after it (Fisher-Yates), shuffling in place; a new
 	/// System.Random per call means two calls in quick succession can share a seed.
 	/// </summary>
 	public static void MixArray(int[] array)
@@ -37,7 +38,7 @@ public class NXHelpers : MonoBehaviour {
 		System.Random rand = new System.Random();
 		for (int a = 0; a < array.Length; a++)
 		{
-			int newPositionInArray = rand.Next(array.Length);
+			int newPositionInArray = rand.Next(a, array.Length);
 			int temp = array[a];
 			array[a] = array[newPositionInArray];
 			array[newPositionInArray] = temp;
@@ -60,8 +61,7 @@ public class NXHelpers : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Failures are only logged through NXMsg; execution continues, so a bad path still reaches
-	/// Instantiate with a null object.
+	/// Failures are logged through NXMsg; a path that loads nothing returns null.
 	/// </summary>
 	public static GameObject InstantiatePrefab(string prefab)
 	{
@@ -70,7 +70,10 @@ public class NXHelpers : MonoBehaviour {
 		
 		UnityEngine.Object go_ = Resources.Load (prefab);
 		if (go_ == null)
+		{
 			NXMsg.Show("NXHelpers::InstantiatePrefab:Can't load prefab: '" + prefab + "', make sure path is correct");
+			return null;
+		}
 
 		GameObject go = (GameObject)GameObject.Instantiate (go_);
 		if (go == null)

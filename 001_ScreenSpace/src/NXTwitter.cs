@@ -41,6 +41,11 @@ public class NXTwitter : MonoBehaviour
 #endif
 			m_timeSinceLoginButtonPressed = 5f;
 		}
+		else
+		{
+			// Already logged in: no login is asked, so the pending post is done now.
+			OnAuth();
+		}
 	}
 	
 	public void Logout()

@@ -17,7 +17,7 @@ public class NXTwoButtonDialog : MonoBehaviour {
 	public float m_dialogNormalizedWidth = 0.5f;
 	public float m_dialogNormalizedHeight = 0.3f;
 	
-	public float m_dialogButton1NormPosX = -0.5f;
+	public float m_dialogButton1NormPosX = 0.1f;
 	public float m_dialogButton2NormPosX = 0.5f;
 	public float m_dialogButtonNormYPos;
 	
@@ -59,7 +59,7 @@ public class NXTwoButtonDialog : MonoBehaviour {
 		float buttonHeight = m_dialogButtonHeight * Screen.height;
 		
 		// Button positions are fractions of the dialog width relative to the group's left edge, so
-		// -0.5 places the button half a dialog width left of the box.
+		// 0.5 places the button's left edge at the middle of the box.
 		float buttonPos1X = width * m_dialogButton1NormPosX;
 		float buttonPos2X = width * m_dialogButton2NormPosX;
 		float buttonPosY = buttonHeight * m_dialogButtonNormYPos;

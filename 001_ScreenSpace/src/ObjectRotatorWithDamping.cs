@@ -61,8 +61,7 @@ public class ObjectRotatorWithDamping : MonoBehaviour
 	void FixedUpdate()
 	{
 		Transform myTransform = GetComponent<Transform>();
-		// The result is multiplied onto the current rotation each fixed step, so it compounds
-		// rather than replaces.
-		myTransform.rotation = myTransform.rotation*Rotate(m_input,m_originalRot,m_flipSteerDirection,m_localRotationAxis,m_rotationSpeed,m_rotationLimitInDegrees,m_rotationDamping,ref m_currentRotation);
+		// The result is the whole rotation: the start rotation turned by the current angle.
+		myTransform.rotation = Rotate(m_input,m_originalRot,m_flipSteerDirection,m_localRotationAxis,m_rotationSpeed,m_rotationLimitInDegrees,m_rotationDamping,ref m_currentRotation);
 	}
 }

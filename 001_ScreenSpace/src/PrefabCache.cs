@@ -62,17 +62,18 @@ public class PrefabCache
 	//	destroyed
 	public void DestroyCache()
 	{
-		//	Recycle our active objects
+		//	Destroy our active and recycled objects
 		for (int i = 0; i < m_activeObjects.Count; ++i)
 		{
 			GameObject go = m_activeObjects[i];
 			if (go != null)
 			{
-				// DestroyObject only deactivates and queues the object. These instances are not
-				// destroyed here, and once the lists are cleared the cache holds no reference to
-				// them.
-				DestroyObject(go);
+				GameObject.Destroy(go);
 			}
+		}
+		for (int i = 0; i < m_recycledObjects.Count; ++i)
+		{
+			GameObject.Destroy(m_recycledObjects[i]);
 		}
 
 		if (m_prefabToInstantiate != null)
@@ -114,10 +115,12 @@ public class PrefabCache
 	}
 
 	/// <summary>
-	/// Does not destroy go. It deactivates go and queues it for reuse by InstantiateObject.
+	/// Does not destroy go. It deactivates go and moves it from the active objects to the queue
+	/// for reuse by InstantiateObject.
 	/// </summary>
 	public void DestroyObject(GameObject go)
 	{
+		m_activeObjects.Remove(go);
 		m_recycledObjects.Add(go);
 		go.SetActive(false);
 	}

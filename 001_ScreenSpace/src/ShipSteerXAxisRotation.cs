@@ -11,18 +11,22 @@ public class ShipSteerXAxisRotation : MonoBehaviour
     public float            m_rotationLimitInDegrees= 25;
     public float            m_rotationDamping       = 0.0001f;
     private float           m_currentRotation;
+    private Quaternion      m_originalRot;
 
     void Start()
     {
         if (m_input == null)
             NXHelpers.Msg("Error", "Script WingSteer: no NXBooleanPair script it set");
+
+        // The start rotation is captured once and passed as the reference in every step.
+        m_originalRot = transform.rotation;
     }
     void FixedUpdate()
     {
         Rigidbody xform = GetComponent<Rigidbody>();
-        // The rotator receives the body's current rotation, and its result replaces that rotation
-        // outright.
-        xform.rotation  = ObjectRotatorWithDamping.Rotate( m_input, xform.rotation, m_flipSteerDirection,
+        // The rotator receives the body's start rotation, and its result replaces the body's
+        // rotation outright.
+        xform.rotation  = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
                                                            m_localRotationAxis,
                                                            m_rotationSpeed, m_rotationLimitInDegrees, m_rotationDamping,
                                                            ref m_currentRotation);

@@ -18,16 +18,14 @@ public class ShipSteerYAxisRotation : MonoBehaviour
         if (m_input == null)
             NXHelpers.Msg("Error", "Script WingSteer: no NXBooleanPair script it set");
 
-        // The starting world rotation is captured once here. This component does not use it; its
-        // FixedUpdate passes the live rotation instead.
+        // The starting world rotation is captured once here, as the base for every turn.
         m_originalRot = transform.rotation;
     }
     void FixedUpdate()
     {
         Rigidbody xform = GetComponent<Rigidbody>();
-        // The result is multiplied onto the live rotation, so the rotation the rotator returns is
-        // applied again on every physics step.
-        xform.rotation *= ObjectRotatorWithDamping.Rotate( m_input, xform.rotation, m_flipSteerDirection,
+        // The result replaces the body's rotation: the start rotation turned by the current angle.
+        xform.rotation = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
                                                            m_localRotationAxis,
                                                            m_rotationSpeed, m_rotationLimitInDegrees, m_rotationDamping,
                                                            ref m_currentRotation);

@@ -24,8 +24,8 @@ public class ShipWingVerticalRotation : MonoBehaviour
     void FixedUpdate()
     {
         Transform xform = GetComponent<Transform>();
-        // The result is multiplied onto the current transform rotation on every physics step.
-        xform.rotation *= ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
+        // The result replaces the transform's rotation on every physics step.
+        xform.rotation = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
                                                      m_localRotationAxis,
                                                      m_rotationSpeed, m_rotationLimitInDegrees, m_rotationDamping,
                                                      ref m_currentRotation);

@@ -34,13 +34,14 @@ public class SkinSwapper : MonoBehaviour
 		if(id<0 || id>=m_skins.Length)
 			NXMsg.Show("Error: SkinSwapper::handleSpecialCases: invalid ID: too large or negative");
 
-		m_textureSwapper.SwapTextures(id);
-
 		// Only the matching skin's objects stay active. With an out-of-range id, all of them are
 		// switched off.
 		for(int i=0;i<m_skins.Length;++i)
 			m_skins[i].SetActiveAll(id==i);
 			
+		// The swap reaches active objects only, so it follows the switch.
+		m_textureSwapper.SwapTextures(id);
+
 		handleSpecialCases(id);
 	}
 	

@@ -33,9 +33,9 @@ public class CameraShake : MonoBehaviour
 			float x = 0.0f;
 			float y = 0.0f;
 			float z = 0.0f;
-			// Resamples until x+y+z is at least 0.6, which biases offsets toward the positive
-			// direction along all three axes combined.
-			while(x + y + z < 0.6f)
+			// Resamples until the squared length is at least 0.6, so offsets are never tiny and
+			// spread evenly around the camera.
+			while(x*x + y*y + z*z < 0.6f)
 			{
 				x = Random.value * 2.0f - 1.0f;
 				y = Random.value * 2.0f - 1.0f;

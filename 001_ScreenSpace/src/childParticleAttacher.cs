@@ -16,9 +16,8 @@ public class ChildParticleAttacher : MonoBehaviour
 		if (m_particleSystem == null)
 		{
 			NXHelpers.Msg ("Error", "Script ChildParticleAttacher: no Particle System set");
+			return;
 		}
-		// Dereferences m_particleSystem even when the null check above fired, so an unset field
-		// throws here.
 		if (m_particleSystem.gameObject == gameObject)
 		{
 			NXHelpers.Msg ("Error", "Script ChildParticleAttacher: the particle system must not be a component of the same objects as this script");

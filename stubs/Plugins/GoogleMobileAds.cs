@@ -1,5 +1,5 @@
 // Stand-in for the Google Mobile Ads plug-in (see README): no ad is fetched or shown; requests,
-// shows and hides are logged, and a load answers AdLoaded on a later frame.
+// shows, hides and destroys are logged, and a load answers AdLoaded on a later frame.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -87,6 +87,13 @@ namespace GoogleMobileAds.Api
 		}
 
 		public void Show() { Debug.Log("ad: " + m_kind + " shown"); }
+
+		/// <summary>Its handlers are dropped, so a load still pending raises nothing.</summary>
+		public void Destroy()
+		{
+			Debug.Log("ad: " + m_kind + " destroyed");
+			AdLoaded = null;
+		}
 
 		public override string ToString() { return m_kind; }
 	}
