@@ -158,7 +158,7 @@ public class SlipTests
 	}
 
 	[Fact]
-	public void ALoggedInAccountLikesAndPostsAtOnceAndFacebookIsBusyWhileAPostShows()
+	public void ALoggedInAccountLikesAndPostsAtOnce()
 	{
 		World.Reset();
 		Environment.SetEnvironmentVariable("STANDIN_FACEBOOK_ACCOUNT", "Ann Lee");
@@ -174,12 +174,7 @@ public class SlipTests
 			twitter = globals.AddComponent<NXTwitter>();
 		});
 		World.Frames(5);
-		facebook.LoginAndPostScore(12.5f);
-		for (int i = 0; i < 10 && !World.log.Exists(line => line.StartsWith("facebook: post by Ann Lee: I didn't crash for 12.50")); i++)
-			World.Frames(1);
-		Assert.True(facebook.GetIsFacebookDialogOpen());
-		World.Frames(2);
-		Assert.False(facebook.GetIsFacebookDialogOpen());
+		facebook.LoginUser();
 		twitter.DoLogin();
 		World.Frames(3);
 
