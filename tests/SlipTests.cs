@@ -81,8 +81,8 @@ public class SlipTests
 		Assert.InRange(farthest, 139.0f, 140.0f);
 	}
 
-	/// <summary>A missile shooter 60 ahead of a ship with no collider, its one light returned.</summary>
-	static EnemyMissileShooter missileShooter(out Transform light)
+	/// <summary>A missile shooter 60 ahead of a ship with no collider, with one light.</summary>
+	static EnemyMissileShooter missileShooter()
 	{
 		World.Reset();
 		GameObject holder = new GameObject("missileHolder");
@@ -91,28 +91,24 @@ public class SlipTests
 		holder.AddComponent<EnemyMissile>();
 		Host.RegisterResource("Prefabs/enemy/missileHolder", holder);
 		Host.RegisterResource("sound/rocket fire", AudioClip.Create("rocket fire", 44100, 1, 44100, false));
-		Transform lightFlare = null;
-		EnemyMissileShooter missileShooter = null;
+		EnemyMissileShooter shooter = null;
 		World.Start(delegate
 		{
 			new GameObject("globals").AddComponent<Globals>();
-			GameObject shooter = new GameObject("shooter");
-			shooter.transform.position = new Vector3(0, 0, 60);
-			lightFlare = new GameObject("lightFlarePlane").transform;
-			lightFlare.parent = shooter.transform;
-			shooter.AddComponent<AudioSource>();
-			missileShooter = shooter.AddComponent<EnemyMissileShooter>();
-			missileShooter.m_playerShip = new GameObject("ship");
+			GameObject shooterObject = new GameObject("shooter");
+			shooterObject.transform.position = new Vector3(0, 0, 60);
+			new GameObject("lightFlarePlane").transform.parent = shooterObject.transform;
+			shooterObject.AddComponent<AudioSource>();
+			shooter = shooterObject.AddComponent<EnemyMissileShooter>();
+			shooter.m_playerShip = new GameObject("ship");
 		});
-		light = lightFlare;
-		return missileShooter;
+		return shooter;
 	}
 
 	[Fact]
 	public void MissileShooterLightsBlinkOnlyWhileClosingInAndFiring()
 	{
-		Transform light;
-		missileShooter(out light);
+		Transform light = missileShooter().transform.GetChild(0);
 		// It roams for at least a second first.
 		World.Frames(45);
 		Assert.Equal(Vector3.zero, light.localScale);
@@ -128,8 +124,7 @@ public class SlipTests
 	[Fact]
 	public void AMissileThatFliesOutIsListedAndRecycledOnce()
 	{
-		Transform light;
-		EnemyMissileShooter shooter = missileShooter(out light);
+		EnemyMissileShooter shooter = missileShooter();
 		IList missiles = (IList)typeof(EnemyMissileShooter).GetField("m_missiles", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(shooter);
 		int most = 0;
 		// Several volleys of three, none of which hits anything.
