@@ -8,7 +8,7 @@ public class EnsurePreSceneWasLoaded : MonoBehaviour
 		// Records the requested scene and loads the preload scene first, if it has not run yet.
 		if(Globals.m_wasPresceneLoaded == false)
 		{
-			Globals.m_levelToLoadWhenPreseneRuns = Application.loadedLevelName;
+			Globals.m_levelToLoadWhenPresceneRuns = Application.loadedLevelName;
 			Application.LoadLevel("GlobalPreloadScene");
 
 		}

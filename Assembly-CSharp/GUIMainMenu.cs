@@ -290,7 +290,7 @@ public class GUIMainMenu : NXButtonCallback
 		
 		if(MyGlobalSettings.m_facebook != null)
 		{
-			FacebookUserInfo userInfo = MyGlobalSettings.m_facebook.GetuserInfo();
+			FacebookUserInfo userInfo = MyGlobalSettings.m_facebook.GetUserInfo();
 			if(MyGlobalSettings.m_faceBookIsLoggedIn && userInfo != null && userInfo.name.Length > 0)
 			{
 				socialMediaLine = socialMediaLine + "FB: " + userInfo.name;
@@ -524,7 +524,7 @@ public class GUIMainMenu : NXButtonCallback
 					// Presses are only queued during OnGUI; callbacks fire from
 					// TriggerButtonCallbacks in Update, so the loop can be cleared while the
 					// tutorial or its grace frames are active.
-					b.callback.EnqeueButtonPress(b.id);
+					b.callback.EnqueueButtonPress(b.id);
 				}
 			}
 			else
@@ -564,7 +564,7 @@ public class GUIMainMenu : NXButtonCallback
 			Graphics.DrawTexture(b.rect, textures[i]);
 			if(isButtonUpTouch)
 			{
-				b.callback.EnqeueButtonPress(b.id);
+				b.callback.EnqueueButtonPress(b.id);
 			}
 			
 		}

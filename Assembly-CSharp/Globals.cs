@@ -58,7 +58,7 @@ public class Globals : MonoBehaviour
 	}
 
 	public static bool m_wasPresceneLoaded = false;
-	public static string m_levelToLoadWhenPreseneRuns = string.Empty;
+	public static string m_levelToLoadWhenPresceneRuns = string.Empty;
 	public static bool m_isMouseClickedUp;
 	public static bool m_isMousePressed;
 	public static float m_screenWidth;

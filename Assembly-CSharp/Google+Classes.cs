@@ -31,9 +31,9 @@ public enum GPCollectionType : int{
 }
 
 /// <summary>
-/// default(GoogleGenger) is Female, not Unknown.
+/// default(GoogleGender) is Female, not Unknown.
 /// </summary>
-public enum GoogleGenger
+public enum GoogleGender
 {
 	Female = 0,
 	Male = 1,

@@ -18,9 +18,9 @@ public class LevelLoader : MonoBehaviour
         {
             m_firstRun = false;
 
-            if(Globals.m_levelToLoadWhenPreseneRuns.Length > 0)
+            if(Globals.m_levelToLoadWhenPresceneRuns.Length > 0)
             {
-                Application.LoadLevel(Globals.m_levelToLoadWhenPreseneRuns);
+                Application.LoadLevel(Globals.m_levelToLoadWhenPresceneRuns);
             }
         }
     }

@@ -29,7 +29,7 @@ public class NXButtonCallback : MonoBehaviour
 	/// Ignores a button ID already waiting, so repeated clicks before dispatch are handled only
 	/// once.
 	/// </summary>
-	public void EnqeueButtonPress(string buttonID)
+	public void EnqueueButtonPress(string buttonID)
 	{
 		// don't queue identical presses
 		for(int i = 0 ; i < m_clickedButtons.Count ; i++)

@@ -6,9 +6,9 @@ using System;
 public class NXFacebook : MonoBehaviour
 {
 	#region members
-	private static bool IsFrindsInfoLoaded = false;
+	private static bool IsFriendsInfoLoaded = false;
 	
-	private static bool IsAuntifivated = false;
+	private static bool IsAuthenticated = false;
 	
 	private static bool IsUserInfoLoaded = false;
 	
@@ -48,7 +48,7 @@ public class NXFacebook : MonoBehaviour
 			return;
 		}
 		
-		if (!IsAuntifivated)
+		if (!IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			Debug.Log("__FB: LoginUser");
@@ -56,7 +56,7 @@ public class NXFacebook : MonoBehaviour
 			statusMessage = "Log in...";
 #endif
 			Debug.Log("FB Busy: LoginUser");
-			TriggereFacebookIsBusy();
+			TriggerFacebookIsBusy();
 			
 			Debug.Log("__  FB leaving LoginUser");
 		}
@@ -78,7 +78,7 @@ public class NXFacebook : MonoBehaviour
 		m_likeAfterLogin = true;
 		m_likeIDAfterLogin = likeID;
 		Debug.Log("FB Busy: LoginUserAndLike");
-		TriggereFacebookIsBusy();
+		TriggerFacebookIsBusy();
 		LoginUser();
 		Debug.Log("__ Leaving LoginUserAndLike");
 	}
@@ -92,13 +92,13 @@ public class NXFacebook : MonoBehaviour
 		}		
 		
 		Debug.Log("__FB: logout1");
-		if (IsAuntifivated)
+		if (IsAuthenticated)
 		{
 			Debug.Log("__FB: Logout");
 #if UNITY_ANDROID
 			Singletone<SPFacebook>.instance.Logout();
 			MyGlobalSettings.m_faceBookIsLoggedIn = false;
-			IsAuntifivated = false;
+			IsAuthenticated = false;
 #endif
 		}
 	}
@@ -111,11 +111,11 @@ public class NXFacebook : MonoBehaviour
 			return;
 		}		
 		
-		if (IsAuntifivated)
+		if (IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			Debug.Log("FB Busy: PostScore");
-			TriggereFacebookIsBusy();
+			TriggerFacebookIsBusy();
 			Singletone<SPFacebook>.instance.Post(String.Empty, "https://play.google.com/store/apps/details?id=com.example.game", "I didn't crash for " + score.ToString("n2") + " seconds in Crashonator! https://play.google.com/store/apps/details?id=com.example.game", "New score!", "Awwwwwww yeah!", String.Empty, String.Empty, String.Empty, String.Empty);
 			statusMessage = "Positng..";
 #endif
@@ -134,11 +134,11 @@ public class NXFacebook : MonoBehaviour
 			return;
 		}		
 		
-		if (IsAuntifivated)
+		if (IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			Debug.Log("FB Busy: PostHighScore");
-			TriggereFacebookIsBusy();
+			TriggerFacebookIsBusy();
 			Singletone<SPFacebook>.instance.Post(String.Empty, "https://play.google.com/store/apps/details?id=com.example.game", "Beat my previous top score in Crashonator -> I didn't crash for " + score.ToString("n2") + " seconds! https://play.google.com/store/apps/details?id=com.example.game", "New high score!", "Awwwwwww yeah!", String.Empty, String.Empty, String.Empty, String.Empty);
 			statusMessage = "Positng..";
 #endif
@@ -183,7 +183,7 @@ public class NXFacebook : MonoBehaviour
 			return;
 		}
 		
-		if (IsAuntifivated)
+		if (IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			StartCoroutine(PostScreenshot());
@@ -205,11 +205,11 @@ public class NXFacebook : MonoBehaviour
 			return;
 		}		
 		
-		if (IsAuntifivated)
+		if (IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			Debug.Log("FB Busy: InviteFriendsToApp");
-			TriggereFacebookIsBusy();
+			TriggerFacebookIsBusy();
 			
 			statusMessage = "Inviting friends..";
 #endif
@@ -228,7 +228,7 @@ public class NXFacebook : MonoBehaviour
 			return null;
 		}		
 		
-		if (IsAuntifivated)
+		if (IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			if (Singletone<SPFacebook>.instance.userInfo != null && Singletone<SPFacebook>.instance.userInfo.GetProfileImage(FacebookProfileImageSize.large) != null)
@@ -244,7 +244,7 @@ public class NXFacebook : MonoBehaviour
 		return null;
 	}
 	
-	public FacebookUserInfo GetuserInfo()
+	public FacebookUserInfo GetUserInfo()
 	{
 		if (MyGlobalSettings.m_facebook == null)
 		{
@@ -252,7 +252,7 @@ public class NXFacebook : MonoBehaviour
 			return null;
 		}		
 		
-		if (IsAuntifivated)
+		if (IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			return Singletone<SPFacebook>.instance.userInfo;			
@@ -276,7 +276,7 @@ public class NXFacebook : MonoBehaviour
 			Debug.Log("___ FB Like triggered...");
 			Application.OpenURL("https://www.facebook.com/example.game.page");
 			Debug.Log("FB Busy: Like");
-			TriggereFacebookIsBusy();
+			TriggerFacebookIsBusy();
 			FB.API(likeID + "/likes", Facebook.HttpMethod.POST, delegate(FBResult r)
 			       {
 				Debug.Log("___ FB Like Result: " + r.Text);
@@ -360,7 +360,7 @@ public class NXFacebook : MonoBehaviour
 	
 	private float m_timeSinceDialogWasOpened = -1f;
 	
-	private void TriggereFacebookIsBusy()
+	private void TriggerFacebookIsBusy()
 	{
 		m_timeSinceDialogWasOpened = 7f;
 		m_isAnyFacebookDialogOpen = true;
@@ -380,7 +380,7 @@ public class NXFacebook : MonoBehaviour
 		{
 			Debug.Log("_______FB: Time scale: 0");
 			Debug.Log("FB Busy: OnFocusChanged");
-			TriggereFacebookIsBusy();
+			TriggerFacebookIsBusy();
 			Time.timeScale = 0;
 		}
 		else
@@ -435,7 +435,7 @@ public class NXFacebook : MonoBehaviour
 			fui.LoadProfileImage(FacebookProfileImageSize.square);	
 		}
 #endif
-		IsFrindsInfoLoaded = true;
+		IsFriendsInfoLoaded = true;
 		Debug.Log("FB End Busy: OnFriendsDataLoaded");
 		EndFacebookIsBusy();
 	}
@@ -464,7 +464,7 @@ public class NXFacebook : MonoBehaviour
 		
 		MyGlobalSettings.m_faceBookIsLoggedIn = true;
 		
-		IsAuntifivated = true;
+		IsAuthenticated = true;
 		
 		statusMessage = "user Login -> ok";
 #if UNITY_ANDROID
@@ -507,7 +507,7 @@ public class NXFacebook : MonoBehaviour
 		#endif
 		PopupMessage.AddPopupMessage("Oops, FB login failed, are you connected to internet?", 2f);
 		
-		IsAuntifivated = false;
+		IsAuthenticated = false;
 		
 		m_likeAfterLogin = false;
 		m_likeIDAfterLogin = System.String.Empty;
@@ -612,7 +612,7 @@ public class NXFacebook : MonoBehaviour
 		
 		Debug.Log("__FB: LogOut");
 		IsUserInfoLoaded = false;
-		IsAuntifivated = false;
+		IsAuthenticated = false;
 		#if UNITY_ANDROID
 		Singletone<SPFacebook>.instance.Logout();
 		#endif

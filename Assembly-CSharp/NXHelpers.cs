@@ -127,7 +127,7 @@ public class NXHelpers : MonoBehaviour {
 	/// orthographicSize and the half-width is that times the aspect ratio; e.g. size 10 at 1.5
 	/// aspect gives (15, 10).
 	/// </summary>
-	public static Vector2 ComputeWorldCoodrinatesAtTopRightEdge()
+	public static Vector2 ComputeWorldCoordinatesAtTopRightEdge()
 	{
 		float x = Globals.GameScene.m_aspectRatio * Globals.GameScene.m_camera.orthographicSize;
 		float y = Globals.GameScene.m_camera.orthographicSize;
@@ -140,7 +140,7 @@ public class NXHelpers : MonoBehaviour {
 	/// </summary>
 	public static bool IsPointInWorldCoordinatesOutsideOfScreen(Vector2 p)
 	{
-		Vector2 max = ComputeWorldCoodrinatesAtTopRightEdge ();
+		Vector2 max = ComputeWorldCoordinatesAtTopRightEdge ();
 		return (p.x > max.x || p.x < -max.x || p.y < -max.y || p.y > max.y);
 	}
 

@@ -10,7 +10,7 @@ public class NXTwitter : MonoBehaviour
 	#region members
 	private static bool IsUserInfoLoaded = false;
 	
-	private static bool IsAuntifivated = false;
+	private static bool IsAuthenticated = false;
 	
 	private static string TWITTER_CONSUMER_KEY = "TWITTER_CONSUMER_KEY_PLACEHOLDER";
 	
@@ -34,7 +34,7 @@ public class NXTwitter : MonoBehaviour
 		}		
 		
 		Debug.Log("___ Twitter: DoLogin()");
-		if (!IsAuntifivated)
+		if (!IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			SPTwitter.AuthificateUser();
@@ -56,12 +56,12 @@ public class NXTwitter : MonoBehaviour
 			return;
 		}		
 		
-		if (IsAuntifivated)
+		if (IsAuthenticated)
 		{
 #if UNITY_ANDROID
 			SPTwitter.LogOut();
 			MyGlobalSettings.m_twitterIsLoggedIn = false;
-			IsAuntifivated = false;
+			IsAuthenticated = false;
 			IsUserInfoLoaded = false;
 #endif
 		}
@@ -127,7 +127,7 @@ public class NXTwitter : MonoBehaviour
 			return null;
 		}		
 		
-		if (IsAuntifivated && SPTwitter.twitter.userInfo != null)
+		if (IsAuthenticated && SPTwitter.twitter.userInfo != null)
 		{
 			return SPTwitter.twitter.userInfo;
 		}
@@ -145,7 +145,7 @@ public class NXTwitter : MonoBehaviour
 			return null;
 		}		
 		
-		if (IsAuntifivated && SPTwitter.twitter.userInfo != null)
+		if (IsAuthenticated && SPTwitter.twitter.userInfo != null)
 		{
 			return SPTwitter.twitter.userInfo.profile_image;
 		}
@@ -260,7 +260,7 @@ public class NXTwitter : MonoBehaviour
 
 	private void OnAuth() 
 	{	
-		IsAuntifivated = true;
+		IsAuthenticated = true;
 		
 		m_timeSinceLoginButtonPressed = -1f;
 		
@@ -314,7 +314,7 @@ public class NXTwitter : MonoBehaviour
 		
 		IsUserInfoLoaded = false;
 		MyGlobalSettings.m_twitterIsLoggedIn = false;
-		IsAuntifivated = false;
+		IsAuthenticated = false;
 		#if UNITY_ANDROID
 		SPTwitter.LogOut();
 		#endif

@@ -128,7 +128,7 @@ public class PrefabCache
 	{
 		return m_wasCacheDestroyed;
 	}
-	public GameObject GetPrefabToInstace()
+	public GameObject GetPrefabToInstantiate()
 	{
 		return m_prefabToInstantiate;
 	}

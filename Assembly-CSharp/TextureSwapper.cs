@@ -26,17 +26,17 @@ public class TextureSwapper : MonoBehaviour
 		
 	    for (int i = 0; i < m_swaps.Length; i++)
 	    {
-			Swap curSway = m_swaps[i];
+			Swap curSwap = m_swaps[i];
 			
 			// Unity names per-renderer material copies with this suffix.
-			string materialNameToSearch = curSway.m_material.name + " (Instance)";
+			string materialNameToSearch = curSwap.m_material.name + " (Instance)";
 	    
 		    foreach (GameObject obj in gameObjects)
 		    {
 		        // Reading renderer.material gives the renderer its own copy, so renderers on the
 		        // shared material match too.
 		        if (obj.renderer != null && obj.renderer.material != null && obj.renderer.material.name == materialNameToSearch)
-		            obj.renderer.material.SetTexture("_MainTex",curSway.m_textures[id]);
+		            obj.renderer.material.SetTexture("_MainTex",curSwap.m_textures[id]);
 		    }
 	    }
 	}

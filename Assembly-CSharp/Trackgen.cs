@@ -33,18 +33,18 @@ public class Trackgen : MonoBehaviour
 	
 	void Start ()
 	{
-		GameObject trak = (GameObject)NXHelpers.LoadResource("Meshes/track2");
+		GameObject track = (GameObject)NXHelpers.LoadResource("Meshes/track2");
 		
 		// Every child is a segment unless its name ends with "End". "NameEnd" marks where segment
 		// "Name" finishes.
-		for(int i=0; i<trak.transform.childCount; ++i)
+		for(int i=0; i<track.transform.childCount; ++i)
 		{
-			Transform child = trak.transform.GetChild(i);
+			Transform child = track.transform.GetChild(i);
 			if(child.name.EndsWith("End"))
 				continue;
 			GameObject childGameObject = child.gameObject;
 			
-			Transform endTransform = trak.transform.FindChild(child.name+"End");
+			Transform endTransform = track.transform.FindChild(child.name+"End");
 			if(!endTransform)
 				NXMsg.Show("Trackgen.cs::Start: track segment "+child.name+" doesn't have endpoint object (must be named 'trackSegName'+'End'");
 			
@@ -69,13 +69,13 @@ public class Trackgen : MonoBehaviour
 			// makes the index access fail.
 			int randomIndex = (int)Mathf.Round(UnityEngine.Random.value*(m_trackSegments.Count-1));
 			TrackSegment seg = m_trackSegments[randomIndex];
-			GameObject my = (GameObject)Instantiate(seg.gameObject);
-			my.transform.position = startPoint;
+			GameObject newSegment = (GameObject)Instantiate(seg.gameObject);
+			newSegment.transform.position = startPoint;
 			// Setting the parent keeps the world position assigned just above.
-			my.transform.parent = transform;
-			my.transform.localScale = transform.localScale*0.25f;
+			newSegment.transform.parent = transform;
+			newSegment.transform.localScale = transform.localScale*0.25f;
 			
-			my.gameObject.SetActive(true);
+			newSegment.gameObject.SetActive(true);
 			
 			// Advances by the segment's end offset, multiplied per component by this object's
 			// scale.

@@ -5,7 +5,7 @@ public class Traffic : MonoBehaviour
 {
 	private AudioSource m_soundSpeedWoosh;
 	private AudioClip[] m_soundClipsForWoosh;
-	private bool m_canPlayWhoose = true;
+	private bool m_canPlayWoosh = true;
 	
 	void Start () 
 	{
@@ -18,13 +18,13 @@ public class Traffic : MonoBehaviour
 	{
 		// Plays once as the vehicle passes z 5. It is re-armed only after z exceeds 11, so
 		// hovering near 5 does not repeat the sound.
-		if(transform.position.z<5.0f && m_canPlayWhoose)
+		if(transform.position.z<5.0f && m_canPlayWoosh)
 		{
-			m_canPlayWhoose = false;
+			m_canPlayWoosh = false;
 			int rand = (int)Mathf.RoundToInt(UnityEngine.Random.value*(m_soundClipsForWoosh.Length-1));
 			m_soundSpeedWoosh.PlayOneShot(m_soundClipsForWoosh[0]);
 		}
 		if(transform.position.z>11.0f)
-			m_canPlayWhoose = true;
+			m_canPlayWoosh = true;
 	}
 }

@@ -188,18 +188,18 @@ public class TrafficSpawner : MonoBehaviour
     {
         // Lanes are visited in shuffled order so that no lane always gets the first chance to
         // spawn.
-        int[] laneIndecies = new int[lanes.Count];
+        int[] laneIndices = new int[lanes.Count];
         for (int i = 0; i < lanes.Count; i++)
-            laneIndecies[i] = i;
+            laneIndices[i] = i;
 
-        NXHelpers.MixArray(laneIndecies);
+        NXHelpers.MixArray(laneIndices);
 
         // At most one vehicle spawns per step. Once one succeeds, the remaining lanes only move
         // their traffic.
         bool canSpawnVehicle = false;
         for (int i = 0; i < lanes.Count; i++)
         {
-            Lane lane = lanes[laneIndecies[i]];
+            Lane lane = lanes[laneIndices[i]];
             if (!canSpawnVehicle)
             {
                 // A lane tries when the global spawn gap passed 0.3 s or this lane has waited over
@@ -255,17 +255,17 @@ public class TrafficSpawner : MonoBehaviour
 
         // A second, separate shuffle. The i and j indices both go through it, so j == i still
         // skips the same lane.
-        int[] laneIndecies    = new int[lanes.Count];
+        int[] laneIndices    = new int[lanes.Count];
         for (int i = 0; i < lanes.Count; i++)
-            laneIndecies[i] = i;
+            laneIndices[i] = i;
         
-        NXHelpers.MixArray(laneIndecies);
+        NXHelpers.MixArray(laneIndices);
     
         float invalidDistSqrd = parameters.m_minDistBetweenVehiclesOnNeighbourLanesSquared;
         for (int i = 0; i < lanes.Count; i++)
         {
             bool canSpawnOnCurrentLane      = true;
-            Lane currentlane                = lanes[laneIndecies[i]];
+            Lane currentlane                = lanes[laneIndices[i]];
             Vector3 spawnPtLaneCurrent      = currentlane.laneInfo.laneVehicleSpawnLocationDummy.transform.position;
 
             for (int j = 0; j < lanes.Count; j++)
@@ -273,7 +273,7 @@ public class TrafficSpawner : MonoBehaviour
                 if (j == i)
                     continue; // ignore the same lane comparison
 
-                Lane otherLane              = lanes[laneIndecies[j]]; 
+                Lane otherLane              = lanes[laneIndices[j]]; 
                 // Other lanes with no live last vehicle never block.
                 if (otherLane == null || !otherLane.lastSpawnedVehicle )
                     continue;
@@ -408,12 +408,12 @@ public class TrafficSpawner : MonoBehaviour
                 NXMsg.Show("Error: TrafficSpawner: game object '" + thisGameObjectName + "' the prefab '" + prefabWithChildrenToSpawn.name + "' does not have the child '" + item.prefabChildName);
         }
     }
-    static bool trySpawningNewVehicleOnLane( List<Vehicle> cachedVechiles, ref Lane lane, Vector3 objectRotationEuler)
+    static bool trySpawningNewVehicleOnLane( List<Vehicle> cachedVehicles, ref Lane lane, Vector3 objectRotationEuler)
     {
         // Spawning needs both this lane's own gap and clearance from every neighbour lane.
         if (!lane.AreAnyVehiclesInHole() && lane.canSpawnOnThisLane)
         {
-            spawnVehicleIntoLane(lane, ref cachedVechiles, lane.laneInfo.laneVehicleSpawnLocationDummy.transform.position, objectRotationEuler);
+            spawnVehicleIntoLane(lane, ref cachedVehicles, lane.laneInfo.laneVehicleSpawnLocationDummy.transform.position, objectRotationEuler);
             return true;
         }
 
@@ -433,19 +433,19 @@ public class TrafficSpawner : MonoBehaviour
         }
         return dist;
     }
-    static void spawnVehicleIntoLane(Lane lane, ref List<Vehicle> cachedVechiles, Vector3 spawnPos, Vector3 objectRotationEuler)
+    static void spawnVehicleIntoLane(Lane lane, ref List<Vehicle> cachedVehicles, Vector3 spawnPos, Vector3 objectRotationEuler)
     {
         // select a random child to spawn from cache objects
         // possibilities
-        float[] probabilities = new float[cachedVechiles.Count];        
+        float[] probabilities = new float[cachedVehicles.Count];        
         // Weights come from SpawnFrequency. Zero weight means never chosen, as far as
         // ChooseItemBasedOnProbability honours zero.
-        for(int i=0; i<cachedVechiles.Count;i++)
-            probabilities[i] = cachedVechiles[i].m_spawnProbability;
+        for(int i=0; i<cachedVehicles.Count;i++)
+            probabilities[i] = cachedVehicles[i].m_spawnProbability;
 
         float[] normalizedProbabilities         = NXMath.ComputeNormalizedProbabilities(probabilities);
         int randomlyChosenVehicleIndex          = NXMath.ChooseItemBasedOnProbability(normalizedProbabilities);
-        Vehicle randomlyChosenVehicle           = cachedVechiles[randomlyChosenVehicleIndex];
+        Vehicle randomlyChosenVehicle           = cachedVehicles[randomlyChosenVehicleIndex];
         GameObject newTrafficObj                = randomlyChosenVehicle.m_cache.InstantiateObject();
         newTrafficObj.gameObject.SetActive(true);
 

@@ -128,9 +128,9 @@ public class RuleTests
 	public void ARepeatedPressIsQueuedOnceAndTheQueueEmpties()
 	{
 		Recorder buttons = new GameObject("menu").AddComponent<Recorder>();
-		buttons.EnqeueButtonPress("PLAY");
-		buttons.EnqeueButtonPress("QUIT");
-		buttons.EnqeueButtonPress("PLAY");
+		buttons.EnqueueButtonPress("PLAY");
+		buttons.EnqueueButtonPress("QUIT");
+		buttons.EnqueueButtonPress("PLAY");
 		buttons.TriggerButtonCallbacks();
 		buttons.TriggerButtonCallbacks();
 		Assert.Equal(new[] { "PLAY", "QUIT" }, buttons.handled);
