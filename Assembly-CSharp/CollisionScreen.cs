@@ -307,8 +307,8 @@ public class CollisionScreen : MonoBehaviour
 		
 		// Set flags
 		// Mouse hover
-        if(NXHelpers.IsMouseInRect(likeButtonRect, Screen.height, true) || NXHelpers.IsMouseInRect(iCrashALotButtonRect, Screen.height, true) ||
-			NXHelpers.IsMouseInRect(shareYourScoreRect, Screen.height, false))
+        if(NXHelpers.IsTouchInRect(likeButtonRect, Screen.height, true) || NXHelpers.IsTouchInRect(iCrashALotButtonRect, Screen.height, true) ||
+			NXHelpers.IsTouchInRect(shareYourScoreRect, Screen.height, false))
 		{
 			m_isMouseHoveringOnAnyButtons = true;
 		}        

@@ -205,9 +205,9 @@ public class EnemyRayShooter : MonoBehaviour
 			blinkingLight.SetEnabled(true);
 		}
 
-		float offsetFromPlayerX = 20;
-		// Aims 20 units ahead of the player along z, despite the name mentioning X.
-		Vector2 dirToTarget = NXMath.XZ (m_playerShip.transform.position) + new Vector2(0.0f, offsetFromPlayerX) - new Vector2(transform.position.x, transform.position.z);
+		float offsetFromPlayerZ = 20;
+		// Aims 20 units ahead of the player along z.
+		Vector2 dirToTarget = NXMath.XZ (m_playerShip.transform.position) + new Vector2(0.0f, offsetFromPlayerZ) - new Vector2(transform.position.x, transform.position.z);
 
 		m_timeFromLastRandomPosPointGeneration += Globals.GameScene.m_deltaTimePhysics;
 

@@ -43,13 +43,11 @@ public class EnemyRotatingDiagonal : MonoBehaviour
 		m_ray.transform.parent = transform;
 		m_rayShootPrepare.transform.parent = transform;
 
-		float offsetX = -1.2f;
-		float offsetZ = -0.85f;
+		float offsetZ = -1.2f;
+		float offsetX = -0.85f;
 		
-		// The names are crossed: offsetZ is put on local x and offsetX on local z, giving (-0.85,
-		// 0, -1.2).
-		m_ray.transform.localPosition = new Vector3(offsetZ,0,offsetX);
-		m_rayShootPrepare.transform.localPosition = new Vector3(offsetZ,0,offsetX); 
+		m_ray.transform.localPosition = new Vector3(offsetX,0,offsetZ);
+		m_rayShootPrepare.transform.localPosition = new Vector3(offsetX,0,offsetZ); 
 
 		float angle = 30.0f;
 		Vector3 axis = new Vector3(0,1,0);

@@ -173,10 +173,10 @@ public class NXHelpers : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Despite the name this checks touches only, never the mouse, so it always returns false on
-	/// devices without touch input.
+	/// Checks touches only, never the mouse, so it always returns false on devices without touch
+	/// input.
 	/// </summary>
-	public static bool IsMouseInRect(Rect rectInMyGuiCoords, float actualScreenHeight, bool flipY = false)
+	public static bool IsTouchInRect(Rect rectInMyGuiCoords, float actualScreenHeight, bool flipY = false)
 	{
 		for (int t = 0; t < Input.touchCount; t++)
 		{
