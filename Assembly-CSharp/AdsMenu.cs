@@ -110,7 +110,7 @@ public class AdsMenu : MonoBehaviour
     /// </summary>
     public static void HandleAdLoaded(object sender, EventArgs args)
     {
-        Debug.Log("HandleAdLoaded event received." + sender.ToString() + ", p: " + (object)args);
+        Debug.Log("HandleAdLoaded event received." + sender.ToString() + ", p: " + args);
     }
 
     public static void HandleAdFailedToLoad(object sender, AdFailedToLoadEventArgs args)

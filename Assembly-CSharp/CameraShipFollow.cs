@@ -9,8 +9,6 @@ public class CameraShipFollow : MonoBehaviour
 	public Vector3 m_cameraPositionOffset = new Vector3(0.0f, 4.5f, -15.0f);
 
 	public float m_cameraShakeSpeedFactor = 0.02f;
-	
-	Vector3 m_previousPosition = new Vector3(0, 0, 0);
 
 	// Use this for initialization
 	void Start ()
@@ -33,14 +31,9 @@ public class CameraShipFollow : MonoBehaviour
 	// Update is called once per frame
 	void LateUpdate ()
 	{
-		float deltaTime = Globals.GameScene.m_deltaTimeAnimation;
 		if (m_followObject == null)
 			return;
 
-		// Measured before the camera moves, so this is last frame's speed; it is computed but not
-		// used, and a zero delta time divides by zero.
-		float speedMagnPerSecond = Vector3.Distance(m_previousPosition, transform.position) / deltaTime;
-		m_previousPosition = transform.position;
 		m_camera.transform.position = m_followObject.transform.position;
 		// The offset is in world space, so the camera does not rotate with the target.
 		m_camera.transform.position += m_cameraPositionOffset;

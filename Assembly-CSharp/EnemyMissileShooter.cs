@@ -253,9 +253,8 @@ public class EnemyMissileShooter : MonoBehaviour
 		{
 			light.SetEnabled(true);
 		}
-		float moveToPlayerZAxisMovement = m_zAxisMoveToPlayerPos;
 		// The approach point is 70 units along +Z from the player's XZ position.
-		Vector2 target = NXMath.XZ(m_playerShip.transform.position) + new Vector2(0f, moveToPlayerZAxisMovement);
+		Vector2 target = NXMath.XZ(m_playerShip.transform.position) + new Vector2(0f, m_zAxisMoveToPlayerPos);
 		Vector2 diff = target - new Vector2(this.transform.position.x, this.transform.position.z);
 		 
 		m_timeFromLastRandomPosPointGeneration += Globals.GameScene.m_deltaTimePhysics;

@@ -150,11 +150,9 @@ public class EnemyRayShooterRotating : MonoBehaviour
 		}
 		
 		// move to which position
-		float	zDistanceToPlayer		= m_randomMoveStateData.m_zDistanceToShip;
-		
 		// The goal sits the drawn z distance in front of the player along z, not on the ship
 		// itself.
-		Vector2 	playerShipPositionXZ= NXMath.XZ(m_playerShip.transform.position) + new Vector2(0,zDistanceToPlayer);
+		Vector2 	playerShipPositionXZ= NXMath.XZ(m_playerShip.transform.position) + new Vector2(0,m_randomMoveStateData.m_zDistanceToShip);
 		
 		Vector2 	target 				= playerShipPositionXZ - new Vector2(transform.position.x , transform.position.z);
 		

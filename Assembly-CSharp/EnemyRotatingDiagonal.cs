@@ -131,9 +131,7 @@ public class EnemyRotatingDiagonal : MonoBehaviour
 		m_rayShootPrepare.SetActive(true);
 		
 		// move to which position
-		float	zDistanceToPlayer		= m_randomMoveStateData.m_zDistanceToShip;
-		
-		Vector2 	playerShipPositionXZ= NXMath.XZ(m_playerShip.transform.position) + new Vector2(0,zDistanceToPlayer);
+		Vector2 	playerShipPositionXZ= NXMath.XZ(m_playerShip.transform.position) + new Vector2(0,m_randomMoveStateData.m_zDistanceToShip);
 		
 		Vector2 	target 				= playerShipPositionXZ - new Vector2(transform.position.x , transform.position.z);
 		

@@ -265,7 +265,6 @@ public class GUIMainMenu : NXButtonCallback
 		
 		if(m_doPlay >= 0)
 		{
-			float alpha = 1.00f;
 			Rect loadingBox = NXMath.generateSymmetricRect(0.50f, 0.15f, 0.50f);
 			GUI.DrawTexture(loadingBox, m_loadingBoxTexture);
 			GUI.Label(loadingBox, "Loading...", m_fontStyle);
@@ -333,7 +332,7 @@ public class GUIMainMenu : NXButtonCallback
 				// "height" is the drawn width and "width" the drawn height: the image is scaled to
 				// 10% of screen width, keeping its aspect. At 800 px wide with a 50x100 image: 80
 				// wide, 160 tall.
-				float width = (height / (float)t.width) * t.height;
+				float width = (height / t.width) * t.height;
 				
 				// Caps the drawn height at 2/7 of screen height, scaling both sides equally. At
 				// 600 px high the cap is about 171 px.
@@ -366,7 +365,7 @@ public class GUIMainMenu : NXButtonCallback
 			if(t != null)
 			{
 				float height = Screen.width * 0.10f;
-				float width = (height / (float)t.width) * t.height;
+				float width = (height / t.width) * t.height;
 				
 				float maxHeight = 0.2857142857f;
 				if(width > Screen.height * maxHeight)
@@ -424,8 +423,6 @@ public class GUIMainMenu : NXButtonCallback
 		{
 			float buttonWidth = m_buttonMaterial.mainTexture.width;
 			float buttonHeight = m_buttonMaterial.mainTexture.height;
-			float xScale = w * ratio;
-			float xOffset = (buttonWidth * 0.5f) * w;
 			// Height is also scaled by h, so buttons are flatter than their texture; x is centred
 			// on 42.5% of screen width.
 			Rect r = new Rect(Screen.width/2.0f * xOff - (buttonWidth * 0.5f) * w * h, yPos - buttonHeight * 0.5f * w, buttonWidth * w, buttonHeight * w * h);
@@ -463,8 +460,6 @@ public class GUIMainMenu : NXButtonCallback
 		{
 			float buttonWidth = textures[i].width;
 			float buttonHeight = textures[i].height;
-			float xScale = w * ratio;
-			float xOffset = (buttonWidth * 0.5f) * w;
 			
 			Rect rect = new Rect(Screen.width * 0.01f, yPos - buttonHeight * 0.5f * w, buttonWidth * w, buttonHeight * w );
 			// The login light sits right of its icon, on the same row and with the same size.
@@ -557,7 +552,6 @@ public class GUIMainMenu : NXButtonCallback
 			if(b.enabled== false) continue;
 			bool isMouseOnButton = menu.m_buttons[i].rect.Contains(new Vector2(Input.mousePosition.x, Screen.height - Input.mousePosition.y));
 			bool isButtonUpTouch = isMouseOnButton && isMouseClicked;
-			bool isButtonDownTouch = isMouseOnButton && isMousePressed;
 			
 			// Texture-drawn buttons have no pressed look; only release on the button queues a
 			// press.
@@ -610,8 +604,6 @@ public class GUIMainMenu : NXButtonCallback
 		
 		float buttonWidth = m_soundOnTexture.width;
 		float buttonHeight = m_soundOnTexture.height;
-		float xScale = w * ratio;
-		float xOffset = (buttonWidth * 0.5f) * w;
 		
 		// The sound button is right-aligned with a 10% texture-width margin, centred at two thirds
 		// of screen height.

@@ -6,7 +6,6 @@ public class MusicGameplay : MonoBehaviour
     private AudioSource m_audioSource;
     private int[] m_musicOrder;
     private int m_currentSongIndex;
-    private int i;
 
     void Start()
     {

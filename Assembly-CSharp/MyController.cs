@@ -84,7 +84,7 @@ public class MyController : MonoBehaviour
     {
         // NXHelpers.Msg only reports the problem. FixedUpdate still dereferences m_userInput.
         if (m_userInput == null)
-            NXHelpers.Msg("Error", ("Script MyController: no NXUserInput script it set"));
+            NXHelpers.Msg("Error", "Script MyController: no NXUserInput script it set");
 
         // The wings become children of the ship, so they follow its position while their local
         // rotation stays their own.

@@ -111,27 +111,17 @@ public class NXConsole: MonoBehaviour
 
 		foreach (FieldInfo fieldInfo in info)
 		{
-			bool foundType = false;
 			if (fieldInfo.FieldType == typeof(int))
 			{
-				NXConsoleTypeInt type1 = new NXConsoleTypeInt(fieldInfo.Name);
-				m_consoleVarsAndCommands[fieldInfo.Name] = type1;
-				foundType = true;
+				m_consoleVarsAndCommands[fieldInfo.Name] = new NXConsoleTypeInt(fieldInfo.Name);
 			}
 			if (fieldInfo.FieldType == typeof(float))
 			{
-				NXConsoleTypeFloat type1 = new NXConsoleTypeFloat(fieldInfo.Name);
-				m_consoleVarsAndCommands[fieldInfo.Name] = type1;
-				foundType = true;
+				m_consoleVarsAndCommands[fieldInfo.Name] = new NXConsoleTypeFloat(fieldInfo.Name);
 			}
 			if (fieldInfo.FieldType == typeof(string))
 			{
-				NXConsoleTypeString type1 = new NXConsoleTypeString(fieldInfo.Name);
-				m_consoleVarsAndCommands[fieldInfo.Name] = type1;
-				foundType = true;
-			}
-			if (!foundType)
-			{
+				m_consoleVarsAndCommands[fieldInfo.Name] = new NXConsoleTypeString(fieldInfo.Name);
 			}
 		}
 	}

@@ -60,8 +60,7 @@ public class ObjectRotatorWithDamping : MonoBehaviour
 	
 	void FixedUpdate()
 	{
-		Transform myTransform = GetComponent<Transform>();
 		// The result is the whole rotation: the start rotation turned by the current angle.
-		myTransform.rotation = Rotate(m_input,m_originalRot,m_flipSteerDirection,m_localRotationAxis,m_rotationSpeed,m_rotationLimitInDegrees,m_rotationDamping,ref m_currentRotation);
+		transform.rotation = Rotate(m_input,m_originalRot,m_flipSteerDirection,m_localRotationAxis,m_rotationSpeed,m_rotationLimitInDegrees,m_rotationDamping,ref m_currentRotation);
 	}
 }

@@ -23,10 +23,9 @@ public class ShipSteerXAxisRotation : MonoBehaviour
     }
     void FixedUpdate()
     {
-        Rigidbody xform = GetComponent<Rigidbody>();
         // The rotator receives the body's start rotation, and its result replaces the body's
         // rotation outright.
-        xform.rotation  = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
+        rigidbody.rotation  = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
                                                            m_localRotationAxis,
                                                            m_rotationSpeed, m_rotationLimitInDegrees, m_rotationDamping,
                                                            ref m_currentRotation);

@@ -23,9 +23,8 @@ public class ShipSteerYAxisRotation : MonoBehaviour
     }
     void FixedUpdate()
     {
-        Rigidbody xform = GetComponent<Rigidbody>();
         // The result replaces the body's rotation: the start rotation turned by the current angle.
-        xform.rotation = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
+        rigidbody.rotation = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
                                                            m_localRotationAxis,
                                                            m_rotationSpeed, m_rotationLimitInDegrees, m_rotationDamping,
                                                            ref m_currentRotation);

@@ -23,10 +23,9 @@ public class ShipWingHorizontalRotation : MonoBehaviour
     }
     void FixedUpdate()
     {
-        Transform xform = GetComponent<Transform>();
         // This writes the Transform directly and not through a Rigidbody. MyController's reset
         // also clears wing local rotations on every step.
-        xform.rotation = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
+        transform.rotation = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
                                                      m_localRotationAxis,
                                                      m_rotationSpeed, m_rotationLimitInDegrees, m_rotationDamping,
                                                      ref m_currentRotation);

@@ -23,9 +23,8 @@ public class ShipWingVerticalRotation : MonoBehaviour
     }
     void FixedUpdate()
     {
-        Transform xform = GetComponent<Transform>();
         // The result replaces the transform's rotation on every physics step.
-        xform.rotation = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
+        transform.rotation = ObjectRotatorWithDamping.Rotate( m_input, m_originalRot, m_flipSteerDirection,
                                                      m_localRotationAxis,
                                                      m_rotationSpeed, m_rotationLimitInDegrees, m_rotationDamping,
                                                      ref m_currentRotation);

@@ -21,7 +21,6 @@ public class Traffic : MonoBehaviour
 		if(transform.position.z<5.0f && m_canPlayWoosh)
 		{
 			m_canPlayWoosh = false;
-			int rand = (int)Mathf.RoundToInt(UnityEngine.Random.value*(m_soundClipsForWoosh.Length-1));
 			m_soundSpeedWoosh.PlayOneShot(m_soundClipsForWoosh[0]);
 		}
 		if(transform.position.z>11.0f)

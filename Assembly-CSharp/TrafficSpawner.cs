@@ -266,7 +266,6 @@ public class TrafficSpawner : MonoBehaviour
         {
             bool canSpawnOnCurrentLane      = true;
             Lane currentlane                = lanes[laneIndices[i]];
-            Vector3 spawnPtLaneCurrent      = currentlane.laneInfo.laneVehicleSpawnLocationDummy.transform.position;
 
             for (int j = 0; j < lanes.Count; j++)
             {

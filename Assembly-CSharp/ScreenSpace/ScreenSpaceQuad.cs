@@ -10,7 +10,6 @@ namespace ScreenSpace
 		
 		float m_scaleX = 1.0f;
 		float m_scaleY = 1.0f;
-		float t;
 		
 		// Use this for initialization
 		void Start () 
