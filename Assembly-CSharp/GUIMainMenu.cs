@@ -401,10 +401,9 @@ public class GUIMainMenu : NXButtonCallback
 		Menu menu = new Menu();
 		menu.m_buttons = new Button[3];
 		
-		Vector2 presetResolution = new Vector2(800, 600);
 		Vector3 guiScale = Vector3.one;
-		guiScale.x = Screen.width / presetResolution.x;
-		guiScale.y = Screen.height / presetResolution.y;
+		guiScale.x = Screen.width / m_presetResolution.x;
+		guiScale.y = Screen.height / m_presetResolution.y;
 		guiScale.z = 1.0f;
 		
 		// ratio is 1 on a 4:3 screen and grows on wider screens, widening buttons to match; at
@@ -443,10 +442,9 @@ public class GUIMainMenu : NXButtonCallback
 		menu.m_buttons = new Button[textures.Length];
 		lightButtonDummyMenu.m_buttons = new Button[textures.Length];
 		
-		Vector2 presetResolution = new Vector2(800, 600);
 		Vector3 guiScale = Vector3.one;
-		guiScale.x = Screen.width / presetResolution.x;
-		guiScale.y = Screen.height / presetResolution.y;
+		guiScale.x = Screen.width / m_presetResolution.x;
+		guiScale.y = Screen.height / m_presetResolution.y;
 		guiScale.z = 1.0f;
 		
 		float ratio = guiScale.x / guiScale.y;
@@ -590,10 +588,9 @@ public class GUIMainMenu : NXButtonCallback
 
 	void computeSoundButtonRect()
 	{
-		Vector2 presetResolution = new Vector2(800, 600);
 		Vector3 guiScale = Vector3.one;
-		guiScale.x = Screen.width / presetResolution.x;
-		guiScale.y = Screen.height / presetResolution.y;
+		guiScale.x = Screen.width / m_presetResolution.x;
+		guiScale.y = Screen.height / m_presetResolution.y;
 		guiScale.z = 1.0f;
 		
 		float ratio = guiScale.x / guiScale.y;
