@@ -5,7 +5,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The rules the jobs rest on, run in-process through the game's own classes.
+/// The rules the game's play rests on, run in-process through the game's own classes.
 /// </summary>
 public class RuleTests
 {

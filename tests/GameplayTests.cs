@@ -2,12 +2,12 @@ using System.Text.RegularExpressions;
 using Xunit;
 
 /// <summary>
-/// One test a job of the game, played through the start as a player would: menu buttons are
-/// tapped where the menu draws them (PLAY at 358,145, HOW TO 358,295, QUIT 358,445, FB 40,200,
+/// One test for each part of the game, played through the start as a player would: menu buttons
+/// are tapped where the menu draws them (PLAY at 358,145, HOW TO 358,295, QUIT 358,445, FB 40,200,
 /// TW 40,400, sound 784,400), the crash screen's share card at 600,300, like at 40,40, rate at
 /// 750,40.
 /// </summary>
-public class JobTests
+public class GameplayTests
 {
 	static int count(string text, string part) { return Regex.Matches(text, Regex.Escape(part)).Count; }
 

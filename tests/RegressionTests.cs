@@ -8,11 +8,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Plain slips and faults that gave wrong results on a job's path, each mended in place. The rate
-/// dialog's counter and its default button place are
-/// JobTests.RateDialogComesOnTheSecondQuitOpensThePageAndQuits.
+/// Faults that gave wrong results in play, each mended in place. The rate dialog's counter and its
+/// default button place are GameplayTests.RateDialogComesOnTheSecondQuitOpensThePageAndQuits.
 /// </summary>
-public class SlipTests
+public class RegressionTests
 {
 	[Fact]
 	public void CameraShakeKeepsAnOffsetWithinItsAmplitude()
